@@ -458,9 +458,9 @@ namespace ZBTools.BLL
             zbInfoMx = pDoc.CreateElement("", "ZBInfoMx", "");
             string strHTGSType = "1";
 
-            // Reads "采用的合同范本格式": exactly "0" gives "1", and anything else, a missing key included,
+            // Reads "采用合同格式": exactly "0" gives "1", and anything else, a missing key included,
             // gives "2".
-            if (0 == GetBiaoShuValue("采用的合同范本格式").CompareTo("0"))//范本格式
+            if (0 == GetBiaoShuValue("采用合同格式").CompareTo("0"))//范本格式
             {
                 strHTGSType = "1";
             }
@@ -1436,7 +1436,7 @@ namespace ZBTools.BLL
             if (bShowFZRDB)
             {
                 TechCS = pDoc.CreateElement("", "TechCS", "");
-                TechCS.SetAttribute("Xh", "1");
+                TechCS.SetAttribute("Xh", "2");
                 TechCS.SetAttribute("Psys", "负责人答辩");
                 TechCS.SetAttribute("Psbz", " ");
                 TechCS.SetAttribute("MaxDF", String.IsNullOrEmpty(GetBiaoShuValue("评分标准技术部分负责人答辩总分")) ? "0" : GetBiaoShuValue("评分标准技术部分负责人答辩总分"));

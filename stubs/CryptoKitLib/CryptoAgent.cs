@@ -1,6 +1,6 @@
 // Stand-in for CryptoKitLib (the CA's USB-key crypto component) and the key it reads. The key's two
 // certificates, one for signing and one for encryption, are the files UsbKey\sign.pfx and
-// UsbKey\encrypt.pfx beside this assembly. Hashes are SHA-1 (uppercase hex), symmetric encryption is
+// UsbKey\encrypt.pfx in the program's folder. Hashes are SHA-1 (uppercase hex), symmetric encryption is
 // TripleDES, and the envelope is a TripleDES key wrapped with the certificate's RSA key.
 using System;
 using System.IO;
@@ -21,8 +21,8 @@ namespace CryptoKitLib
         /// <summary>Selects the key's signing (1) or encryption (2) certificate; false when the key has none.</summary>
         public bool SelectCertByUsage(int usage)
         {
-            string file = Path.Combine(Path.GetDirectoryName(typeof(CryptoAgent).Assembly.Location),
-                "UsbKey", usage == SignCert ? "sign.pfx" : "encrypt.pfx");
+            // The program's folder, not Assembly.Location: a test host may run a shadow copy of this assembly.
+            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "UsbKey", usage == SignCert ? "sign.pfx" : "encrypt.pfx");
             if (!File.Exists(file)) return false;
             cert = new X509Certificate2(file, "", X509KeyStorageFlags.Exportable);
             return true;

@@ -473,7 +473,7 @@ namespace ZBTools.BLL
                             }
                             else
                             {
-                                node.ForeColor = Color.FromArgb(0xfc9157);
+                                node.ForeColor = Color.FromArgb(255, Color.FromArgb(0xfc9157));
                             }
                         }
                     }

@@ -134,6 +134,8 @@ namespace QGCTBTools.Tests
         public void AttachedProject_ValidatesAndGeneratesSealedBidThatDecryptsToTheZipCopy()
         {
             TreeView tree = BindTree();
+            // 未上传的节点须看得见（不透明）
+            Assert.All(Items(tree), n => Assert.Equal(255, n.ForeColor.A));
             Assert.DoesNotContain(Items(tree), n => n.ForeColor == System.Drawing.Color.Green);
             AttachAll(tree);
             tree = BindTree();
@@ -166,6 +168,49 @@ namespace QGCTBTools.Tests
                 Assert.Contains("BiaoShu/投标函及投标函附录.pdf", entries);
                 Assert.Contains("BiaoShu/全过程工程咨询服务实施方案.pdf", entries);
             }
+        }
+        [Fact]
+        public void Readers_AnswerFromTheProjectFolder()
+        {
+            File.WriteAllText(Path.Combine(model.TempDir, "PBZB.xml"), "<XiangMuInfo XiangMuMC=\"示例项目\" BiaoDuanBM=\"BD-01\"><BiaoShu><ZBInfo>"
+                + "<ZBInfoMx BookMarkName=\"服务期\" MarkValue=\"365\" /><ZBInfoMx BookMarkName=\"其他\" MarkValue=\"x\" /></ZBInfo></BiaoShu></XiangMuInfo>");
+            Assert.Equal("[{\"Name\":\"项目名称\",\"Value\":\"示例项目\"},{\"Name\":\"标段编号\",\"Value\":\"BD-01\"},{\"Name\":\"服务期\",\"Value\":\"365\"}]",
+                bll.GetZBBaseInfoJson(model.TempDir));
+
+            Assert.False(bll.IsZBHasJJBFile(model));
+            File.WriteAllText(Path.Combine(model.TempDir, "QDFile", "zb.enzf"), "<JingJiBiao />");
+            Assert.True(bll.IsZBHasJJBFile(model));
+            File.WriteAllText(Path.Combine(model.TempDir, "QDFile", "tb.entf"), "<TouBiao><TouBiaoXx Tbzj=\"880000\" /></TouBiao>");
+            Assert.Equal("880000", bll.GetTBQdTbzj(model));
+
+            Assert.Equal("甲", bll.DeserializeTBSelectedRow("[{\"Name\":\"甲\",\"isSelect\":\"true\"}]").SelectSingleNode("root/Rows/Name").InnerText);
+            Assert.True(bll.IsOnlineVersion("1.0"));
+
+            string pdf = Path.Combine(dir, "sign.pdf");
+            File.WriteAllBytes(pdf, Pdf(2));
+            int count = 0;
+            Assert.True(bll.IsSignPDF(pdf, axPDF, ref count));
+            Assert.Equal(2, count);
+            Assert.True(PDFHelper.IsPdfFileOk(axPDF, pdf));
+            File.WriteAllText(pdf, "not a pdf");
+            Assert.False(PDFHelper.IsPdfFileOk(axPDF, pdf));
+
+            string cipher = bll.RSAEncryptByEpointCa(model.ProjectXmlPath, "口令");
+            Assert.True(new EpointCaDotNet.ComFunction().DecryptFile_3DES(cipher, Path.Combine(dir, "back.xml"), "口令"));
+            Assert.Equal(File.ReadAllBytes(model.ProjectXmlPath), File.ReadAllBytes(Path.Combine(dir, "back.xml")));
+        }
+
+        [Fact]
+        public void TreeHelpers_SelectColourAndRemoveNodes()
+        {
+            TreeView tree = BindTree();
+            bll.SetSelectNode(tree, "投标保证金.html");
+            Assert.Equal("5．投标保证金", tree.SelectedNode.Text);
+
+            bll.DisableTreeNode(tree, new List<string> { "技术部分" }, System.Drawing.Color.Gray);
+            Assert.Equal(new[] { System.Drawing.Color.Black, System.Drawing.Color.Gray }, tree.Nodes.Cast<TreeNode>().Select(n => n.ForeColor));
+            bll.RemoveTreeNode(tree, new List<string> { "技术部分" });
+            Assert.Equal(new[] { "商务部分" }, tree.Nodes.Cast<TreeNode>().Select(n => n.Text));
         }
     }
 }

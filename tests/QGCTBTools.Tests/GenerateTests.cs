@@ -55,7 +55,7 @@ namespace QGCTBTools.Tests
         }
 
         /// <summary>一页的PDF，带 sigFields 个签名域</summary>
-        internal static byte[] Pdf(int sigFields)
+        private static byte[] Pdf(int sigFields)
         {
             string refs = string.Join(" ", Enumerable.Range(4, sigFields).Select(i => i + " 0 R"));
             List<string> objs = new List<string> {
@@ -143,6 +143,10 @@ namespace QGCTBTools.Tests
 
             Assert.Empty(Validate()[0]);
             Assert.Equal("", bll.ValidateTBXml(names, values, model, new string[0], 0, axPDF));
+            XmlDocument tbXml = new XmlDocument();
+            tbXml.Load(Path.Combine(model.TempDir, "TB.xml"));
+            Assert.Equal(11, tbXml.SelectNodes("XiangMuInfo/BiaoShu/TBFiles").Count);
+            Assert.Equal(1, tbXml.SelectNodes("XiangMuInfo/BiaoShu/TBFilesTech").Count);
             Assert.True(bll.generateTBFileNew(names, values, model, 0));
 
             byte[] zip = File.ReadAllBytes(Path.Combine(dir, "一标段.QGCNNTF"));

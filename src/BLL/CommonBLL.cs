@@ -319,7 +319,7 @@ namespace ZBTools.BLL
                 pp.FileName = s7zPath;
                 pp.Arguments = mcmd;
                 pp.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden; ;
-                pp.WorkingDirectory = spath1;
+                pp.WorkingDirectory = path;
 
                 p.StartInfo = pp;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
@@ -61,6 +62,11 @@ namespace QGCTBTools.Tests
             return (T)obj.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(obj);
         }
 
+        internal static void Call(object obj, string method, params object[] args)
+        {
+            obj.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(obj, args);
+        }
+
         internal static string ProjectValue(string tbFile, string name)
         {
             XmlDocument doc = new XmlDocument();
@@ -108,6 +114,40 @@ namespace QGCTBTools.Tests
             Assert.False(loaded);
             Assert.Equal("该答疑文件的标段编号与招标文件中的标段编号不同！", errorMsg);
             Assert.Empty(names);
+        }
+
+        [Fact]
+        public void OpenProject_ByArgumentAndRecentList_RestoresValuesAndTrees_GridEditIsSaved_RemovedEntryLeavesList()
+        {
+            string dir = NewDir();
+            string tbFile = Path.Combine(dir, "T03.YQTF");
+            new TBFrm().AddNewTBProject(MakeTenderFile(dir, "T03.QGCNZF", "ZB", "BD-003", "500000"), tbFile);
+
+            // 启动参数 .YQTF：窗体显示时打开该工程
+            TBFrm frm = new TBFrm();
+            frm.g_strStartFile = tbFile;
+            Call(frm, "TBFrm_Shown", frm, EventArgs.Empty);
+            Assert.True(Field<TreeView>(frm, "tvwTBFile").Nodes.Count > 0);
+            DataGridView grid = Field<DataGridView>(frm, "gridValues");
+            DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells[0].Value == "最高投标限价");
+            Assert.Equal("500000", row.Cells[1].Value);
+
+            // 值列表中修改的值保存到工程文件
+            row.Cells[1].Value = "450000";
+            Call(frm, "gridValues_CellEndEdit", grid, new DataGridViewCellEventArgs(1, row.Index));
+            Assert.Equal("450000", ProjectValue(tbFile, "最高投标限价"));
+
+            // 最近工程菜单：打开、移除
+            TBFrm frm2 = new TBFrm();
+            ToolStripMenuItem menuOpen = Field<ToolStripMenuItem>(frm2, "menuOpenProject");
+            Call(frm2, "menuOpenProject_DropDownOpening", menuOpen, EventArgs.Empty);
+            ToolStripMenuItem recent = menuOpen.DropDownItems.OfType<ToolStripMenuItem>().First(i => i.Text.Contains(tbFile));
+            recent.DropDownItems[0].PerformClick();
+            Assert.Equal("450000", Field<DataGridView>(frm2, "gridValues").Rows.Cast<DataGridViewRow>()
+                .First(r => (string)r.Cells[0].Value == "最高投标限价").Cells[1].Value);
+            Call(frm2, "menuOpenProject_DropDownOpening", menuOpen, EventArgs.Empty);
+            menuOpen.DropDownItems.OfType<ToolStripMenuItem>().First(i => i.Text.Contains(tbFile)).DropDownItems[1].PerformClick();
+            Assert.DoesNotContain(tbFile, new TBBLL().GetTBProjectSummaryJson());
         }
     }
 }

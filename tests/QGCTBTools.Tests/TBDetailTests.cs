@@ -40,12 +40,12 @@ namespace QGCTBTools.Tests
                 File.WriteAllBytes(Path.Combine(bid, "BiaoShu", "f" + i + ".pdf"), pdf);
                 files += "<TBFiles Xh='" + i + "' FileName='文件" + i + "' TenderName='f" + i + ".pdf' />";
             }
-            File.WriteAllBytes(Path.Combine(bid, "BiaoShu", "dg1.pdf"), pdf);
+            File.WriteAllBytes(Path.Combine(bid, "BiaoShu", "大纲1.pdf"), pdf);
             File.WriteAllBytes(Path.Combine(caseDir, "outside.pdf"), pdf);
             File.WriteAllText(Path.Combine(bid, "TB.xml"),
                 "<TB XiangMuMC='某项目' BiaoDuanBM='BD-01' BiaoDuanMC='一标段' ZhaoBiaoDL='某代理' JianSheDW='某建设单位' TBDW='某投标单位'>" +
                 "<BiaoShu>" + files +
-                "<TBFilesTech Xh='1' FileName='监理大纲' TenderName='dg1.pdf' />" +
+                "<TBFilesTech Xh='1' FileName='监理大纲' TenderName='大纲1.pdf' />" +
                 "<TBFilesTech Xh='2' FileName='越界' TenderName='..\\..\\outside.pdf' />" +
                 "</BiaoShu>" +
                 "<TBInfo Key='投标报价' KeyExt='元' Value='1000' /><TBInfo Key='项目负责人' KeyExt='' Value='张三' />" +

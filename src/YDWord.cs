@@ -108,9 +108,9 @@ namespace ZBTools
                 builder.MoveTo(e.MatchNode);
 
                 // Encoding shows markup characters in the value as literal text inside the red
-                // font tag.
-                m_ReplaceValue = HttpUtility.HtmlEncode(m_ReplaceValue);
-                builder.InsertHtml(String.Format("<font color='red'>{0}</font>", m_ReplaceValue));
+                // font tag. The encoded copy is local, so every match gets the value encoded once.
+                string value = HttpUtility.HtmlEncode(m_ReplaceValue);
+                builder.InsertHtml(String.Format("<font color='red'>{0}</font>", value));
 
                 // An empty replacement removes the token text, while the HTML inserted at the
                 // match stays.
@@ -779,7 +779,7 @@ namespace ZBTools
             //最后两行为实际金额，监理机构工作人员酬金；及总监酬金发放方案
             //第一行为标题
 
-            int insertRow = currentRow - 2;
+            int insertRow = currentRow - 3;
             if (dt.Rows.Count < 1)
                 return;
 
@@ -788,7 +788,7 @@ namespace ZBTools
             // then A, and read A, B, C.
             for (int i = dt.Rows.Count - 1; i > -1; i--)
             {
-                // Each new row is a cleared copy of the row at count - 2 and goes directly after
+                // Each new row is a cleared copy of the row at count - 3 and goes directly after
                 // it. The table's row count is read once, before any insertion, so insertRow stays
                 // fixed.
                 AddTableRow(docTb, insertRow);
@@ -2142,6 +2142,7 @@ namespace ZBTools
             builder.CellFormat.VerticalAlignment = CellVerticalAlignment.Center;
             builder.ParagraphFormat.Alignment = align;
             builder.Font.Bold = isBold;
+            builder.Font.Underline = Underline.None;
             // Builder font settings persist across calls, so every setting a cell needs is applied
             // again here.
             if (!string.IsNullOrEmpty(cellUrl))
@@ -2182,6 +2183,7 @@ namespace ZBTools
             builder.CellFormat.VerticalAlignment = CellVerticalAlignment.Center;
             builder.ParagraphFormat.Alignment = align;
             builder.Font.Bold = isBold;
+            builder.Font.Underline = Underline.None;
             if (!string.IsNullOrEmpty(cellUrl))
             {
                 builder.Font.Underline = Underline.Single;
@@ -2221,6 +2223,7 @@ namespace ZBTools
             builder.CellFormat.VerticalAlignment = CellVerticalAlignment.Center;
             builder.ParagraphFormat.Alignment = align;
             builder.Font.Bold = isBold;
+            builder.Font.Underline = Underline.None;
             if (!string.IsNullOrEmpty(cellUrl))
             {
                 builder.Font.Underline = Underline.Single;

@@ -118,14 +118,15 @@ namespace Aspose.Words
 
         private void Replace(Regex pattern, Func<W.Run, string> onMatch)
         {
-            // Tokens may span runs, so matching is done on each paragraph's text.
+            // Tokens may span runs, so matching is done on each paragraph's text, in the stories whose
+            // whole text has a match (a paragraph's text is a piece of it).
             var found = new List<KeyValuePair<W.Paragraph, Match>>();
-            foreach (var story in doc.Stories())
+            foreach (var story in doc.Stories().Where(s => pattern.IsMatch(string.Concat(s.Descendants<W.Text>().Select(t => t.Text)))))
                 foreach (var para in story.Descendants<W.Paragraph>())
                     foreach (Match match in pattern.Matches(Ox.TextOf(para)))
                         if (match.Length > 0) found.Add(new KeyValuePair<W.Paragraph, Match>(para, match));
-            // Last match first: what a callback writes goes at or after its own match, and a paragraph
-            // split by Writeln keeps its start, so the matches still to come do not move.
+            // Last match first: what a callback writes goes at its own match, and a paragraph split by
+            // Writeln keeps its start, so the earlier matches, still to come, do not move.
             for (int i = found.Count - 1; i >= 0; i--)
             {
                 W.Run run = Ox.Isolate(found[i].Key, found[i].Value.Index, found[i].Value.Length);
@@ -301,9 +302,21 @@ namespace Aspose.Words
             return el.LocalName.EndsWith("Pr") || el.LocalName == "tblGrid" || el.LocalName == "tblPrEx";
         }
 
+        /// <summary>The paragraph's w:t elements, not those of paragraphs inside it (text boxes).</summary>
         private static List<W.Text> Texts(W.Paragraph para)
         {
-            return para.Descendants<W.Text>().Where(t => t.Ancestors<W.Paragraph>().First() == para).ToList();
+            var texts = new List<W.Text>();
+            AddTexts(para, texts);
+            return texts;
+        }
+
+        private static void AddTexts(OpenXmlElement el, List<W.Text> texts)
+        {
+            foreach (var child in el.ChildElements)
+            {
+                if (child is W.Text) texts.Add((W.Text)child);
+                else if (child.HasChildren && !(child is W.Paragraph) && !IsProperties(child)) AddTexts(child, texts);
+            }
         }
 
         internal static string TextOf(W.Paragraph para)

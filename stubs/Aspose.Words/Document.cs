@@ -236,8 +236,7 @@ namespace Aspose.Words
         {
             get
             {
-                var body = El.Parent as W.Body;
-                return body != null && (body.Elements<W.Paragraph>().Last() == El || El.Descendants<W.SectionProperties>().Any());
+                return El.Parent is W.Body && (!El.ElementsAfter().OfType<W.Paragraph>().Any() || El.Descendants<W.SectionProperties>().Any());
             }
         }
     }

@@ -16,6 +16,7 @@ namespace QGCTBTools.Tests
     /// <summary>
     /// YDWord's jobs on templates made in code: .docx content under the program's .doc names, each
     /// paragraph split over two runs so that tokens span runs. Results are read back with OpenXml.
+    /// The inputs stay off the paths that show a MessageBox, which would block a test run.
     /// </summary>
     public class YDWordTests : IDisposable
     {

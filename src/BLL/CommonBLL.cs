@@ -689,7 +689,7 @@ namespace ZBTools.BLL
                 fileinfo.FileName = s7zPath;
                 fileinfo.Arguments = mcmd;
                 fileinfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
-                fileinfo.WorkingDirectory = spath1;
+                fileinfo.WorkingDirectory = spath;
 
                 p.StartInfo = fileinfo;
 

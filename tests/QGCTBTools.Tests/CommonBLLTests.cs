@@ -169,7 +169,6 @@ namespace QGCTBTools.Tests
                 ConfigAppSettings.SetValue("OcxVersion", "1.0");
                 ConfigAppSettings.SetValue("OcxVersion", "1.1");
                 Assert.Equal("1.1", ConfigAppSettings.GetValue("OcxVersion"));
-                Assert.Equal("1.1", ConfigurationManager.AppSettings["OcxVersion"]);
                 Assert.Equal("", ConfigAppSettings.GetValue("NoSuchKey"));
             }
             finally

@@ -1608,9 +1608,9 @@ namespace ZBTools.BLL
 
             string showZiliaoPath = "";
             if (qylx == "监理企业")
-                showZiliaoPath = "http://203.0.113.10/JianLiWebservice/ShowZiLiao.aspx?";
+                showZiliaoPath = Properties.Settings.Default.QyServiceUrl + "/JianLiWebservice/ShowZiLiao.aspx?";
             else if (qylx == "勘察检测" || qylx == "设计企业")//整合3个企业平台
-                showZiliaoPath = "http://203.0.113.10/SJKCEpointWebService/ShowZiLiao.aspx?";
+                showZiliaoPath = Properties.Settings.Default.QyServiceUrl + "/SJKCEpointWebService/ShowZiLiao.aspx?";
             else if (qylx == "代建企业")
                 showZiliaoPath = "";
             else if (qylx == "招标代理")
@@ -4224,7 +4224,7 @@ namespace ZBTools.BLL
             }
 
             string secretKey = "YOUR_API_KEY";
-            string servicePath = "http://203.0.113.20:9090/nanqu/v2/business";
+            string servicePath = Properties.Settings.Default.DataServiceUrl + "/nanqu/v2/business";
             string insertParam = string.Format("uniscid={0}&entname={1}&zhizhao_guid=123456&apikey={2}", tyshxydm, unitName, secretKey);
             string url = HttpGet(servicePath, insertParam);
             url = "{\"root\":" + url + "}";
@@ -4272,7 +4272,7 @@ namespace ZBTools.BLL
         public bool UpdateRecordSel(string guid, string bdbh, string tableName)
         {
             string secretKey = "YOUR_API_KEY";
-            string servicePath = string.Format("http://203.0.113.20:9090/projectregservice/receive_record/v2/update?info_guid={0}&apikey={1}", guid, secretKey);
+            string servicePath = Properties.Settings.Default.DataServiceUrl + string.Format("/projectregservice/receive_record/v2/update?info_guid={0}&apikey={1}", guid, secretKey);
             string insertParam = "bid_section_code=" + bdbh + "&isflag=1";
 
             string url = PostUrl(servicePath, insertParam);
@@ -4311,7 +4311,7 @@ namespace ZBTools.BLL
             }
 
             string secretKey = "YOUR_API_KEY";
-            string servicePath = "http://203.0.113.20:9090/nanqu/v2/qualient";
+            string servicePath = Properties.Settings.Default.DataServiceUrl + "/nanqu/v2/qualient";
             string insertParam = string.Format("uniscid={0}&apikey={1}", tyshxydm, secretKey);
             string url = HttpGet(servicePath, insertParam);
             url = "{\"root\":" + url + "}";
@@ -4395,7 +4395,7 @@ namespace ZBTools.BLL
             }
 
             string secretKey = "YOUR_API_KEY";
-            string servicePath = "http://203.0.113.20:9090/biddingtool/ex_credit/v1/get_single";
+            string servicePath = Properties.Settings.Default.DataServiceUrl + "/biddingtool/ex_credit/v1/get_single";
             string insertParam = string.Format("body_code={0}&zjw_type={1}&apikey={2}", tyshxydm, zjwType, secretKey);
             string url = HttpGet(servicePath, insertParam);
             url = "{\"root\":" + url + "}";

@@ -17,11 +17,29 @@ namespace ZBTools.Properties {
         
         [global::System.Configuration.ApplicationScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("http://203.0.113.10/jianliWebService/Service.asmx")]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1:18080/jianliWebService/Service.asmx")]
         [global::System.Configuration.SpecialSettingAttribute(global::System.Configuration.SpecialSetting.WebServiceUrl)]
         public string ZBTools_SOLBERO_WebService {
             get {
                 return ((string)(this["ZBTools_SOLBERO_WebService"]));
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1:18080")]
+        public string QyServiceUrl {
+            get {
+                return ((string)(this["QyServiceUrl"]));
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1:18080")]
+        public string DataServiceUrl {
+            get {
+                return ((string)(this["DataServiceUrl"]));
             }
         }
     }

@@ -63,7 +63,7 @@ namespace ZBTools.WebService
                 {
                     // Any failure of the proxy call falls back to a direct form POST, whose result
                     // is wrapped in <xml>.
-                    string MyWSUrl = "http://203.0.113.10/EpointWebService/ServiceJL.asmx";
+                    string MyWSUrl = Properties.Settings.Default.QyServiceUrl + "/EpointWebService/ServiceJL.asmx";
                     XmlString = HttpPostWebService(MyWSUrl, "GetJLQyAllInFo", validateCode, OrgCode);
 
                     return @"<xml>" + XmlString + @"</xml>";
@@ -79,7 +79,7 @@ namespace ZBTools.WebService
             }
             else if (qylx == "勘察检测")
             {
-                string MyWSUrl = "http://203.0.113.10/SJKCEpointWebService/ServiceKC.asmx";
+                string MyWSUrl = Properties.Settings.Default.QyServiceUrl + "/SJKCEpointWebService/ServiceKC.asmx";
 
                 string XmlString1 = HttpPostWebService(MyWSUrl, "GetJLQyAllInFo", validateCode, OrgCode);
 
@@ -87,7 +87,7 @@ namespace ZBTools.WebService
             }
             else if(qylx == "设计企业")
             {
-                string MyWSUrl = "http://203.0.113.10/SJKCEpointWebService/ServiceSJ.asmx";
+                string MyWSUrl = Properties.Settings.Default.QyServiceUrl + "/SJKCEpointWebService/ServiceSJ.asmx";
 
                 string XmlString1 = HttpPostWebService(MyWSUrl, "GetJLQyAllInFo", validateCode, OrgCode);
 

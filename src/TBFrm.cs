@@ -303,7 +303,7 @@ namespace ZBTools
             else if (page == "电子企业资质")
                 json = bll.GetUnitQyzz(uscc, GetValue(tableName));
             else if (page == "电子信用分")
-                json = bll.OnGetDzxyf(GetValue("单位类型"), uscc, GetValue(tableName));
+                json = bll.OnGetDzxyf("2", uscc, GetValue(tableName));
             else
                 return;
             SetValue(tableName, json);

@@ -11,7 +11,6 @@ namespace ZBTools.Dlg
     {
         private AxPDFReader axPDFReader;
 
-        private string g_strPdfPath = "";
 
         /// <summary>
         /// Required designer variable.
@@ -28,7 +27,6 @@ namespace ZBTools.Dlg
         /// </summary>
         public void SetViewOnlyPdf(string strPdfPath)
         {
-            g_strPdfPath = strPdfPath;
             this.Text = "查看PDF文件：" + System.IO.Path.GetFileName(strPdfPath);
             if (!axPDFReader.WebOpenLocalFile(strPdfPath))
             {

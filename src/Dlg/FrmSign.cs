@@ -11,7 +11,6 @@ namespace ZBTools.Dlg
     {
         private AxPDFReader axPDFReader;
 
-
         /// <summary>
         /// Required designer variable.
         /// </summary>

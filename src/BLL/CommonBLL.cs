@@ -324,12 +324,13 @@ namespace ZBTools.BLL
                 p.StartInfo = pp;
 
                 p.Start();
-                // Blocks the caller until 7z exits. The result is true whenever the source exists,
-                // since the exit code is not read and start failures are swallowed.
+                // Blocks the caller until 7z exits. A start failure or a non-zero exit code gives false.
                 p.WaitForExit();//阻塞父进程（在子进程之前自动加载结束)
+                if (p.ExitCode != 0) return false;
             }
             catch (Exception e)
             {
+                return false;
             }
             finally
             {
@@ -695,9 +696,11 @@ namespace ZBTools.BLL
 
                 p.Start();
                 p.WaitForExit(); //阻塞父进程（在子进程之前自动加载结束)
+                if (p.ExitCode != 0) return false;
             }
             catch (Exception e)
             {
+                return false;
             }
             finally
             {

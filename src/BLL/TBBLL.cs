@@ -3814,7 +3814,7 @@ namespace ZBTools.BLL
             {
                 foreach (XmlNode leaf in nodeList)
                 {
-                    if (leaf.Attributes["pdf"] != null && leaf.Attributes["pdf"].Value == @"BiaoShu\联合体协议书.pdf" ||
+                    if (leaf.Attributes["pdf"] == null || leaf.Attributes["pdf"].Value == @"BiaoShu\联合体协议书.pdf" ||
                         leaf.Attributes["pdf"].Value == @"BiaoShu1\投标人基本情况表扫描件.pdf")
                         continue;
                     string strPdfPath = Path.Combine(model.TempDir, leaf.Attributes["pdf"].Value);

@@ -1270,10 +1270,8 @@ namespace ZBTools.BLL
             }
             else
             {
-                // int.Parse accepts only whole numbers. A total of "0" hides the item, but a value
-                // like "2.5" throws FormatException and aborts the whole XML build; the same holds
-                // for the two checks below.
-                if (int.Parse(GetBiaoShuValue("评分标准商务部分监理设施与设备总分")) == 0)
+                // A total of "0" hides the item; the same holds for the two checks below.
+                if (decimal.Parse(GetBiaoShuValue("评分标准商务部分监理设施与设备总分")) == 0)
                 {
                     bShowJLSS = false;
                 }
@@ -1317,7 +1315,7 @@ namespace ZBTools.BLL
             }
             else
             {
-                if (int.Parse(GetBiaoShuValue("评分标准商务部分企业业绩总分")) == 0)
+                if (decimal.Parse(GetBiaoShuValue("评分标准商务部分企业业绩总分")) == 0)
                 {
                     bShowQY = false;
                 }
@@ -1359,7 +1357,7 @@ namespace ZBTools.BLL
             }
             else
             {
-                if (int.Parse(GetBiaoShuValue("评分标准商务部分总监业绩总分")) == 0)
+                if (decimal.Parse(GetBiaoShuValue("评分标准商务部分总监业绩总分")) == 0)
                 {
                     bShowZJ = false;
                 }

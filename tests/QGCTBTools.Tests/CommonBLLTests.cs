@@ -99,6 +99,10 @@ namespace QGCTBTools.Tests
             Assert.True(CommonBLL.unZipFileBy7Z(seven, Path.Combine(dir, "out2")));
             Assert.Equal(Tree(src), Tree(Path.Combine(dir, "out2")));
 
+            // 7-Zip's failure is a failure: an archive that is not one, a destination under a file.
+            Assert.False(CommonBLL.unZipFileBy7Z(Make("bad.zip", Encoding.UTF8.GetBytes("not a zip")), Path.Combine(dir, "out3")));
+            Assert.False(CommonBLL.zipDirBy7Z(src, Path.Combine(src, "a.txt", "x.zip"), 5));
+
             CommonBLL.CopyFolderTo(src, Path.Combine(dir, "copy"));
             Assert.Equal(Tree(src), Tree(Path.Combine(dir, "copy")));
         }

@@ -117,6 +117,11 @@ namespace QGCTBTools.Tests
             File.Delete(Path.Combine(model.TempDir, "BiaoShu", "投标保证金.pdf"));
             File.Delete(Path.Combine(model.TempDir, "BiaoShu", "其他资料.pdf"));
             File.WriteAllBytes(Path.Combine(model.TempDir, "BiaoShu", "投标函及投标函附录.pdf"), Pdf(1));
+            // An item without a pdf attribute has nothing to check.
+            XmlDocument doc = new XmlDocument();
+            doc.Load(model.ProjectXmlPath);
+            ((XmlElement)doc.SelectSingleNode("lantenia/filetree").AppendChild(doc.CreateElement("item"))).SetAttribute("name", "说明");
+            doc.Save(model.ProjectXmlPath);
 
             ArrayList[] r = Validate();
             string[] entries = Enumerable.Range(0, r[0].Count).Select(i => r[0][i] + "|" + r[1][i] + "|" + r[2][i]).ToArray();

@@ -133,6 +133,13 @@ namespace QGCTBTools.Tests
         }
 
         [Fact]
+        public void GenerateZBXML_ScoreTotalWithDecimalPartKeepsItsItem()
+        {
+            XmlDocument doc = Generate(0, "评分标准商务部分监理设施与设备总分", "2.5");
+            Assert.Equal("2.5", Attr(doc, "//EconomicCS[@Psys='监理设施与设备']", "MaxDF"));
+        }
+
+        [Fact]
         public void ProjectModel_PathsFollowProjectFile()
         {
             ZBBLL bll = new ZBBLL();

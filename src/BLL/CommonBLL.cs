@@ -416,7 +416,7 @@ namespace ZBTools.BLL
 
                 foreach (string direct in directs)
                 {
-                    if (direct.CompareTo(".") == 0 || direct.CompareTo("..") == 0 || 0 == direct.CompareTo(".svn"))
+                    if (direct.CompareTo(".") == 0 || direct.CompareTo("..") == 0 || 0 == Path.GetFileName(direct).CompareTo(".svn"))
                         continue;
 
                     // Files from subdirectories are listed before the directory's own files. A
@@ -619,9 +619,7 @@ namespace ZBTools.BLL
                 {
                     return false;
                 }
-                // This is a prefix test: local "1.2.10" matches server "1.2.1", and an empty
-                // server version matches any local value.
-                if (ocxVersion.IndexOf(verison) == 0)//如果相等返回true
+                if (ocxVersion == verison)//如果相等返回true
                 {
                     return true;
                 }
@@ -948,8 +946,8 @@ namespace ZBTools.BLL
             try
             {
                 //获取文件大小
-                long nLen = new System.IO.FileInfo(filePath).Length / (1024 * 1024);
-                if (nLen > fileMaxMb) return true;
+                long nLen = new System.IO.FileInfo(filePath).Length;
+                if (nLen > fileMaxMb * 1024 * 1024) return true;
                 return false;
             }
             catch

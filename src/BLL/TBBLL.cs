@@ -637,10 +637,10 @@ namespace ZBTools.BLL
                 XmlDataDocument tbSummaryXml = new XmlDataDocument();
                 tbSummaryXml.Load(summaryPath);
                 XmlNode root = tbSummaryXml.DocumentElement;
-                XmlNode itemNode = root.SelectSingleNode("ITEM[@ProjectPath='" + projectPath + "' and @LastTime='" + lastTime + "']");
+                XmlNode itemNode = root.SelectSingleNode("ITEM[@ProjectPath=\"" + projectPath + "\" and @LastTime='" + lastTime + "']");
                 if (itemNode == null)
                 {
-                    itemNode = root.SelectSingleNode("ITEM[@ProjectPath='" + projectPath.Replace("\\", "\\\\") + "' and @LastTime='" + lastTime + "']");
+                    itemNode = root.SelectSingleNode("ITEM[@ProjectPath=\"" + projectPath.Replace("\\", "\\\\") + "\" and @LastTime='" + lastTime + "']");
                 }
                 if (itemNode != null)
                 {
@@ -709,10 +709,10 @@ namespace ZBTools.BLL
 
                 XmlNode root = tbSummaryXml.DocumentElement;
                 string projectPath = model.ProjectPath;
-                XmlNode itemNode = root.SelectSingleNode("ITEM[@ProjectPath='" + projectPath + "']");
+                XmlNode itemNode = root.SelectSingleNode("ITEM[@ProjectPath=\"" + projectPath + "\"]");
                 if (itemNode == null)
                 {
-                    itemNode = root.SelectSingleNode("ITEM[@ProjectPath='" + projectPath.Replace("\\", "\\\\") + "']");
+                    itemNode = root.SelectSingleNode("ITEM[@ProjectPath=\"" + projectPath.Replace("\\", "\\\\") + "\"]");
                 }
                 if (itemNode != null)
                 {
@@ -2492,7 +2492,7 @@ namespace ZBTools.BLL
         /// <param name="strValue"></param>
         private void WriteXmlData(StreamWriter fs, string strKey, string strValue)
         {
-            string strData = string.Format("<{0}>{1}</{0}>", strKey, strValue);
+            string strData = string.Format("<{0}>{1}</{0}>", strKey, System.Security.SecurityElement.Escape(strValue));
             fs.Write(strData);
         }
 
@@ -2665,6 +2665,7 @@ namespace ZBTools.BLL
             catch (Exception ex)
             {
                 MessageBox.Show("获取投标文件Cryptograph出错：" + ex.Message);
+                encStream.Close();
                 return;
             }
             finally

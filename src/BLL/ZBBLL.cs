@@ -1775,12 +1775,10 @@ namespace ZBTools.BLL
                 XmlDataDocument xmldoc = new XmlDataDocument();
                 xmldoc.Load(strFile);
                 XmlNode xn = xmldoc.DocumentElement;
-                // The path goes straight into an XPath literal in single quotes, so a path
-                // containing ' makes the query fail and the method returns false.
-                XmlNode node = xn.SelectSingleNode("ITEM[@ProjectPath='" + path + "']");
+                XmlNode node = xn.SelectSingleNode("ITEM[@ProjectPath=\"" + path + "\"]");
                 // AddZBProjectSummary stores every backslash doubled, while UpdateLastProject
                 // stores the path as given; both spellings are tried.
-                if (node == null) node = xn.SelectSingleNode("ITEM[@ProjectPath='" + path.Replace("\\", "\\\\") + "']");
+                if (node == null) node = xn.SelectSingleNode("ITEM[@ProjectPath=\"" + path.Replace("\\", "\\\\") + "\"]");
                 if (node != null)
                 {
                     xn.RemoveChild(node);
@@ -1840,8 +1838,8 @@ namespace ZBTools.BLL
                 xmldoc.Load(strFile);
                 XmlNode xn = xmldoc.DocumentElement;
                 string strProjectPath = model.ProjectPath;
-                XmlNode xnCurrent = xn.SelectSingleNode("ITEM[@ProjectPath='" + strProjectPath + "']");
-                if (xnCurrent == null) xnCurrent = xn.SelectSingleNode("ITEM[@ProjectPath='" + strProjectPath.Replace("\\", "\\\\") + "']");
+                XmlNode xnCurrent = xn.SelectSingleNode("ITEM[@ProjectPath=\"" + strProjectPath + "\"]");
+                if (xnCurrent == null) xnCurrent = xn.SelectSingleNode("ITEM[@ProjectPath=\"" + strProjectPath.Replace("\\", "\\\\") + "\"]");
                 if (xnCurrent != null)
                 {
                     XmlElement xe = (XmlElement)xnCurrent;    //将节点转换为元素，便于操作                    
@@ -1869,8 +1867,8 @@ namespace ZBTools.BLL
                 XmlDataDocument xmldoc = new XmlDataDocument();
                 xmldoc.Load(strFile);
                 XmlNode xn = xmldoc.DocumentElement;
-                XmlNode xnCurrent = xn.SelectSingleNode("ITEM[@ProjectPath='" + strPrjPath + "']");
-                if (xnCurrent == null) xnCurrent = xn.SelectSingleNode("ITEM[@ProjectPath='" + strPrjPath.Replace("\\", "\\\\") + "']");
+                XmlNode xnCurrent = xn.SelectSingleNode("ITEM[@ProjectPath=\"" + strPrjPath + "\"]");
+                if (xnCurrent == null) xnCurrent = xn.SelectSingleNode("ITEM[@ProjectPath=\"" + strPrjPath.Replace("\\", "\\\\") + "\"]");
                 if (xnCurrent != null)
                 {
                     // The name is re-read from the project file each time; if it cannot be read,
@@ -2282,12 +2280,10 @@ namespace ZBTools.BLL
                     {
                         result[str] = str2;
                     }
-                    // When the string ends in '&', the pair just before it is then set to an empty
-                    // string under its raw, undecoded key, so "a=1&" yields a = "" rather than
-                    // "1".
+                    // A trailing '&' adds an empty entry under the null key.
                     if ((i == (count - 1)) && (queryString[i] == '&'))
                     {
-                        result[str] = string.Empty;
+                        result[null] = string.Empty;
                     }
                 }
             }

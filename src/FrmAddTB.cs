@@ -180,7 +180,7 @@ namespace ZBTools
 
             // The clarification is added after AddNewTBProject, to the project just created; keep
             // this order.
-            if (dyFile != "")
+            if (g_FrmTB != null && dyFile != "")
             {
                 g_FrmTB.AddDayi(dyFile);
             }

@@ -318,9 +318,11 @@ namespace ZBTools
             // A path that no longer exists is ignored without a message.
             if (File.Exists(strPdf))
             {
-                FrmSign frm = new FrmSign();
-                frm.SetViewOnlyPdf(strPdf);
-                frm.ShowDialog(this);
+                using (FrmSign frm = new FrmSign())
+                {
+                    frm.SetViewOnlyPdf(strPdf);
+                    frm.ShowDialog(this);
+                }
             }
         }
 

@@ -127,14 +127,15 @@ namespace ZBTools.WebService
             try
             {
                 stream = request.GetRequestStream();
+                stream.Write(bytes, 0, bytes.Length);
+                stream.Close();
             }
             catch (Exception ex)
             {
+                // A failure to send the form returns "" too; Abort releases the request stream.
+                request.Abort();
                 return "";
             }
-
-            stream.Write(bytes, 0, bytes.Length);
-            stream.Close();
 
             try
             {
@@ -148,12 +149,20 @@ namespace ZBTools.WebService
 
             Stream resStream = response.GetResponseStream();
 
-            xmlReader = new XmlTextReader(resStream);
-            xmlReader.XmlResolver = null;
-            xmlReader.MoveToContent();
+            try
+            {
+                xmlReader = new XmlTextReader(resStream);
+                xmlReader.XmlResolver = null;
+                xmlReader.MoveToContent();
 
-            ResponseString = xmlReader.ReadInnerXml();
-            response.Close();
+                ResponseString = xmlReader.ReadInnerXml();
+            }
+            finally
+            {
+                // A body that is not XML throws, and the response and its connection are still
+                // released.
+                response.Close();
+            }
             xmlReader.Close();
             resStream.Dispose();
             resStream.Close();

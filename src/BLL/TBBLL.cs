@@ -3212,41 +3212,41 @@ namespace ZBTools.BLL
             string tempBdbh = bdbh;//从招标文件中获取
 
             XmlNode node = root.SelectSingleNode("DYGuid");
-            string dyGuid = node.InnerText;
+            string dyGuid = node == null ? "" : node.InnerText;
             if (dyGuid == "")
             {
                 return false;
             }
             node = root.SelectSingleNode("UserIdentifier");
-            string userIdentifier = node.InnerText;
+            string userIdentifier = node == null ? "" : node.InnerText;
             if (userIdentifier == "")
             {
                 return false;
             }
 
             node = root.SelectSingleNode("ZBRPublicKey");
-            string zbRPublicKey = node.InnerText;
+            string zbRPublicKey = node == null ? "" : node.InnerText;
             if (zbRPublicKey == "")
             {
                 return false;
             }
 
             node = root.SelectSingleNode("ZBREncryptPublicKey");
-            string zbEncryptPublicKey = node.InnerText;
+            string zbEncryptPublicKey = node == null ? "" : node.InnerText;
             if (zbEncryptPublicKey == "")
             {
                 return false;
             }
 
             node = root.SelectSingleNode("DYFileDigitalSignal");
-            string dyDigitalSignal = node.InnerText;
+            string dyDigitalSignal = node == null ? "" : node.InnerText;
             if (dyDigitalSignal == "")
             {
                 return false;
             }
 
             node = root.SelectSingleNode("BiaoDuanNo");
-            string biaoDuanNo = node.InnerText;
+            string biaoDuanNo = node == null ? "" : node.InnerText;
             if (biaoDuanNo == "")
             {
                 return false;
@@ -3259,25 +3259,25 @@ namespace ZBTools.BLL
             }
 
             node = root.SelectSingleNode("BiaoDuanName");
-            string biaoDuanName = node.InnerText;
+            string biaoDuanName = node == null ? "" : node.InnerText;
             if (biaoDuanName == "")
             {
                 return false;
             }
 
             node = root.SelectSingleNode("CreateData");
-            string createData = node.InnerText;
+            string createData = node == null ? "" : node.InnerText;
             if (string.IsNullOrEmpty(createData))
             {
                 return false;
             }
 
             node = root.SelectSingleNode("UnitName");
-            string unitName = node.InnerText;
+            string unitName = node == null ? "" : node.InnerText;
             node = root.SelectSingleNode("Version");
-            string dyxfVersion = node.InnerText;
+            string dyxfVersion = node == null ? "" : node.InnerText;
             node = root.SelectSingleNode("SoftName");
-            string softName = node.InnerText;
+            string softName = node == null ? "" : node.InnerText;
             node = root.SelectSingleNode("CheckNo");
             string checkNo = node == null ? "" : node.InnerText;
 
@@ -4068,6 +4068,7 @@ namespace ZBTools.BLL
             if (string.IsNullOrEmpty(value)) return "";
             DateTime dt = System.DateTime.Parse(value);
             int age = System.DateTime.Now.Year - dt.Year;
+            if (dt.AddYears(age) > System.DateTime.Now) age--;
             return age.ToString();
         }
 
@@ -4226,7 +4227,7 @@ namespace ZBTools.BLL
 
             string secretKey = "YOUR_API_KEY";
             string servicePath = Properties.Settings.Default.DataServiceUrl + "/nanqu/v2/business";
-            string insertParam = string.Format("uniscid={0}&entname={1}&zhizhao_guid=123456&apikey={2}", tyshxydm, unitName, secretKey);
+            string insertParam = string.Format("uniscid={0}&entname={1}&zhizhao_guid=123456&apikey={2}", tyshxydm, System.Web.HttpUtility.UrlEncode(unitName), secretKey);
             string url = HttpGet(servicePath, insertParam);
             url = "{\"root\":" + url + "}";
             XmlDocument fDoc = Newtonsoft.Json.JsonConvert.DeserializeXmlNode(url);
@@ -4277,6 +4278,7 @@ namespace ZBTools.BLL
             string insertParam = "bid_section_code=" + bdbh + "&isflag=1";
 
             string url = PostUrl(servicePath, insertParam);
+            if (url == "") return false;
             url = "{\"root\":" + url + "}";
             XmlDocument fDoc = Newtonsoft.Json.JsonConvert.DeserializeXmlNode(url);
             XmlNode froot = fDoc.DocumentElement;
@@ -4535,9 +4537,9 @@ namespace ZBTools.BLL
                     return json;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                return ex.Message;
+                return "";
             }
         }
 

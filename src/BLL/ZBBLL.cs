@@ -2302,7 +2302,7 @@ namespace ZBTools.BLL
             if (str == null) return null;
             // With no encoding given, the charset is guessed by a round trip. The input is
             // upper-cased, decoded as UTF-8, re-encoded and upper-cased again. UTF-8 is chosen
-            // only if that reproduces the input exactly; otherwise GB2312 is used.
+            // only if that reproduces the upper-cased input; otherwise GB2312 is used.
             if (encoding == null)
             {
                 Encoding utf8 = Encoding.UTF8;
@@ -2310,10 +2310,10 @@ namespace ZBTools.BLL
                 string code = System.Web.HttpUtility.UrlDecode(str.ToUpper(), utf8);
                 //将已经解码的字符再次进行编码.    
                 string encode = System.Web.HttpUtility.UrlEncode(code, utf8).ToUpper();
-                // The comparison is against the original input, not the upper-cased copy.
-                // "%E4%B8%AD" round-trips and decodes as UTF-8. "%e4%b8%ad", plain "abc", or bytes
-                // that are not valid UTF-8 such as "%D6%D0" all fall through to GB2312.
-                if (str == encode)
+                // The comparison is against the upper-cased input, so hex digits of either case match.
+                // "%E4%B8%AD", "%e4%b8%ad" and plain "abc" round-trip and decode as UTF-8; bytes
+                // that are not valid UTF-8 such as "%D6%D0" fall through to GB2312.
+                if (str.ToUpper() == encode)
                     encoding = Encoding.UTF8;
                 else
                     encoding = Encoding.GetEncoding("gb2312");

@@ -3211,42 +3211,36 @@ namespace ZBTools.BLL
 
             string tempBdbh = bdbh;//从招标文件中获取
 
-            XmlNode node = root.SelectSingleNode("DYGuid");
-            string dyGuid = node == null ? "" : node.InnerText;
+            string dyGuid = GetSingleNodeText(root, "DYGuid");
             if (dyGuid == "")
             {
                 return false;
             }
-            node = root.SelectSingleNode("UserIdentifier");
-            string userIdentifier = node == null ? "" : node.InnerText;
+            string userIdentifier = GetSingleNodeText(root, "UserIdentifier");
             if (userIdentifier == "")
             {
                 return false;
             }
 
-            node = root.SelectSingleNode("ZBRPublicKey");
-            string zbRPublicKey = node == null ? "" : node.InnerText;
+            string zbRPublicKey = GetSingleNodeText(root, "ZBRPublicKey");
             if (zbRPublicKey == "")
             {
                 return false;
             }
 
-            node = root.SelectSingleNode("ZBREncryptPublicKey");
-            string zbEncryptPublicKey = node == null ? "" : node.InnerText;
+            string zbEncryptPublicKey = GetSingleNodeText(root, "ZBREncryptPublicKey");
             if (zbEncryptPublicKey == "")
             {
                 return false;
             }
 
-            node = root.SelectSingleNode("DYFileDigitalSignal");
-            string dyDigitalSignal = node == null ? "" : node.InnerText;
+            string dyDigitalSignal = GetSingleNodeText(root, "DYFileDigitalSignal");
             if (dyDigitalSignal == "")
             {
                 return false;
             }
 
-            node = root.SelectSingleNode("BiaoDuanNo");
-            string biaoDuanNo = node == null ? "" : node.InnerText;
+            string biaoDuanNo = GetSingleNodeText(root, "BiaoDuanNo");
             if (biaoDuanNo == "")
             {
                 return false;
@@ -3258,28 +3252,22 @@ namespace ZBTools.BLL
                 errorMsg += "该答疑文件的标段编号与招标文件中的标段编号不同！";
             }
 
-            node = root.SelectSingleNode("BiaoDuanName");
-            string biaoDuanName = node == null ? "" : node.InnerText;
+            string biaoDuanName = GetSingleNodeText(root, "BiaoDuanName");
             if (biaoDuanName == "")
             {
                 return false;
             }
 
-            node = root.SelectSingleNode("CreateData");
-            string createData = node == null ? "" : node.InnerText;
+            string createData = GetSingleNodeText(root, "CreateData");
             if (string.IsNullOrEmpty(createData))
             {
                 return false;
             }
 
-            node = root.SelectSingleNode("UnitName");
-            string unitName = node == null ? "" : node.InnerText;
-            node = root.SelectSingleNode("Version");
-            string dyxfVersion = node == null ? "" : node.InnerText;
-            node = root.SelectSingleNode("SoftName");
-            string softName = node == null ? "" : node.InnerText;
-            node = root.SelectSingleNode("CheckNo");
-            string checkNo = node == null ? "" : node.InnerText;
+            string unitName = GetSingleNodeText(root, "UnitName");
+            string dyxfVersion = GetSingleNodeText(root, "Version");
+            string softName = GetSingleNodeText(root, "SoftName");
+            string checkNo = GetSingleNodeText(root, "CheckNo");
 
             if (!string.IsNullOrEmpty(errorMsg))
                 return false;

@@ -162,8 +162,7 @@ namespace ZBTools.BLL
             arry = Encoding.UTF8.GetBytes(e);//转换成Byte类型         
             System.Security.Cryptography.SHA1 sha1 = System.Security.Cryptography.SHA1.Create();
             byte[] hash = sha1.ComputeHash(arry);
-            string resultS = System.BitConverter.ToString(hash).Replace("-", "");
-            return resultS;
+            return System.BitConverter.ToString(hash).Replace("-", "");
         }
 
         //客户端调用（用ca数字证书中的CryptKit组件进行哈希，速度非常快）
@@ -201,8 +200,7 @@ namespace ZBTools.BLL
             fs.Close();
             System.Security.Cryptography.SHA1 sha1 = System.Security.Cryptography.SHA1.Create();
             byte[] hash = sha1.ComputeHash(arry);
-            string resultS = System.BitConverter.ToString(hash).Replace("-", "");
-            return resultS;
+            return System.BitConverter.ToString(hash).Replace("-", "");
         }
 
         /// <summary>
@@ -244,16 +242,16 @@ namespace ZBTools.BLL
 
         public static string StringMD5Value(string str)
         {
-            MD5CryptoServiceProvider m = new MD5CryptoServiceProvider();
-            byte[] s = Encoding.UTF8.GetBytes(str);
-            byte[] d = m.ComputeHash(s);
-            m.Clear();
+            MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
+            byte[] bytes = Encoding.UTF8.GetBytes(str);
+            byte[] hash = md5.ComputeHash(bytes);
+            md5.Clear();
             string outstr = "";
-            for (int i = 0; i < d.Length; i++)
+            for (int i = 0; i < hash.Length; i++)
             {
                 // "X" drops the leading zero, so PadLeft restores it (0x0A → "A" → "0A"). Result
                 // is 32 uppercase hex characters.
-                outstr += d[i].ToString("X").PadLeft(2, '0');
+                outstr += hash[i].ToString("X").PadLeft(2, '0');
             }
             return outstr;
         }      
@@ -262,8 +260,6 @@ namespace ZBTools.BLL
         static bool unZipFile(string srcFile, string strDest)
         {
             if (!File.Exists(srcFile)) return false;
-
-            string path = System.IO.Path.GetDirectoryName(strDest);
 
             Directory.CreateDirectory(strDest);
 
@@ -305,23 +301,21 @@ namespace ZBTools.BLL
             string path = System.IO.Path.GetDirectoryName(strDest);
             Directory.CreateDirectory(strDest);
 
-            ProcessStartInfo pp = new ProcessStartInfo();
+            ProcessStartInfo startInfo = new ProcessStartInfo();
 
             System.Diagnostics.Process p = new System.Diagnostics.Process();
             //7z 解压命令行格式：  7z x "压缩文件.zip" -o"要解压到的目录" -y   解释：就是这个开关  –y
-            string spath = strDest;
-            string spath1 = srcFile;
             string s7zPath = System.IO.Path.Combine(FileBLL.GetRootPath(), "7z.exe");
             try
             {
                 // -y answers every prompt with yes, so overwrites cannot stall the hidden window.
-                string mcmd = string.Format(@" x ""{0}"" -o""{1}"" -y", srcFile, spath);
-                pp.FileName = s7zPath;
-                pp.Arguments = mcmd;
-                pp.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden; ;
-                pp.WorkingDirectory = path;
+                string mcmd = string.Format(@" x ""{0}"" -o""{1}"" -y", srcFile, strDest);
+                startInfo.FileName = s7zPath;
+                startInfo.Arguments = mcmd;
+                startInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
+                startInfo.WorkingDirectory = path;
 
-                p.StartInfo = pp;
+                p.StartInfo = startInfo;
 
                 p.Start();
                 // Blocks the caller until 7z exits. A start failure or a non-zero exit code gives false.
@@ -421,9 +415,9 @@ namespace ZBTools.BLL
 
                     // Files from subdirectories are listed before the directory's own files. A
                     // missing directory yields an empty array.
-                    string[] dirs = GetFiles(direct);
+                    string[] subFiles = GetFiles(direct);
                     if (direct.Length > 0)
-                        arrDir.AddRange(dirs);
+                        arrDir.AddRange(subFiles);
                 }
 
                 System.String[] filenames = System.IO.Directory.GetFiles(strDir);
@@ -671,26 +665,23 @@ namespace ZBTools.BLL
             // replacing it.
             if (File.Exists(destFile)) File.Delete(destFile);
 
-            ProcessStartInfo fileinfo = new ProcessStartInfo();
+            ProcessStartInfo startInfo = new ProcessStartInfo();
 
             Process p = new System.Diagnostics.Process();
             //7z 压缩文件夹格式：7za a 压缩后的文件名 压缩目录 
-            string spath = srcDir;
-            string spath1 = destFile;
-
             string s7zPath = System.IO.Path.Combine(FileBLL.GetRootPath(), "7z.exe");
 
             try
             {
                 // "\*" with -r packs the folder's contents without the folder name itself. -mx
                 // takes 7-Zip's compression level 0–9.
-                string mcmd = string.Format(@" a -tzip ""{0}"" ""{1}\*"" -r -mx{2}", destFile, spath, nCompression);
-                fileinfo.FileName = s7zPath;
-                fileinfo.Arguments = mcmd;
-                fileinfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
-                fileinfo.WorkingDirectory = spath;
+                string mcmd = string.Format(@" a -tzip ""{0}"" ""{1}\*"" -r -mx{2}", destFile, srcDir, nCompression);
+                startInfo.FileName = s7zPath;
+                startInfo.Arguments = mcmd;
+                startInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
+                startInfo.WorkingDirectory = srcDir;
 
-                p.StartInfo = fileinfo;
+                p.StartInfo = startInfo;
 
                 p.Start();
                 p.WaitForExit(); //阻塞父进程（在子进程之前自动加载结束)
@@ -737,13 +728,13 @@ namespace ZBTools.BLL
         /// <returns></returns>
         public static string GetFileHash(string strFilePath)
         {
-            SHA1CryptoServiceProvider sha256 = new SHA1CryptoServiceProvider();
-            sha256.Initialize();
+            SHA1CryptoServiceProvider sha1 = new SHA1CryptoServiceProvider();
+            sha1.Initialize();
 
             // Full 10 MB chunks go through TransformBlock. A short read is treated as the end and
             // finalizes the hash.
-            int nMaxFileSize = 10 * 1024 * 1024; //读取文件片段大小设置为10M
-            byte[] bfMultiReadWrite = new byte[nMaxFileSize];
+            int nBlockSize = 10 * 1024 * 1024; //读取文件片段大小设置为10M
+            byte[] bfMultiReadWrite = new byte[nBlockSize];
             int nReadSize = 0;
             bool bFinalBlock = false;
             FileStream fs = new FileStream(strFilePath, FileMode.Open, FileAccess.Read);
@@ -751,11 +742,11 @@ namespace ZBTools.BLL
             {
                 if (nReadSize == bfMultiReadWrite.Length)
                 {
-                    sha256.TransformBlock(bfMultiReadWrite, 0, bfMultiReadWrite.Length, bfMultiReadWrite, 0);
+                    sha1.TransformBlock(bfMultiReadWrite, 0, bfMultiReadWrite.Length, bfMultiReadWrite, 0);
                 }
                 else
                 {
-                    sha256.TransformFinalBlock(bfMultiReadWrite, 0, nReadSize);
+                    sha1.TransformFinalBlock(bfMultiReadWrite, 0, nReadSize);
                     bFinalBlock = true;
                 }
             }
@@ -765,13 +756,13 @@ namespace ZBTools.BLL
             // with no data.
             if (!bFinalBlock)
             {
-                sha256.TransformFinalBlock(bfMultiReadWrite, 0, 0);
+                sha1.TransformFinalBlock(bfMultiReadWrite, 0, 0);
             }
 
             fs.Close();
 
-            byte[] HashValue = sha256.Hash;
-            sha256.Clear();
+            byte[] HashValue = sha1.Hash;
+            sha1.Clear();
             StringBuilder sbHashValue = new StringBuilder(40);
 
             for (int i = 0; i < HashValue.Length; i++)
@@ -780,9 +771,7 @@ namespace ZBTools.BLL
                 sbHashValue.Append(HashValue[i].ToString("X2"));
             }
 
-            string result = sbHashValue.ToString();
-
-            return result;
+            return sbHashValue.ToString();
         }
 
         public static bool IsZip(string strFile)
@@ -893,9 +882,9 @@ namespace ZBTools.BLL
         {
             // A leftover e.txt must be removed first, because the writer below opens it in append
             // mode.
-            string p = Path.GetDirectoryName(encFilePath) + "\\e.txt";
-            if (File.Exists(p)) File.Delete(p);
-            StreamWriter s = new StreamWriter(p, true);   
+            string eTxtPath = Path.GetDirectoryName(encFilePath) + "\\e.txt";
+            if (File.Exists(eTxtPath)) File.Delete(eTxtPath);
+            StreamWriter eTxtWriter = new StreamWriter(eTxtPath, true);   
             FileStream fs = new FileStream(encFilePath, FileMode.Open, FileAccess.Read); // 打开文件读取流
 
             // 3145728 = 3 × 1048576, so every full chunk becomes exactly 4194304 Base64 characters
@@ -911,8 +900,8 @@ namespace ZBTools.BLL
                 string strWriteValue = Convert.ToBase64String(buff, 0, len);
                 // e.txt receives the same text that goes between the Cryptograph tags, so the hash
                 // below covers exactly what the tender file holds.
-                s.Write(strWriteValue);
-                s.Flush(); 
+                eTxtWriter.Write(strWriteValue);
+                eTxtWriter.Flush(); 
                 
                 fsTbFile.Write(strWriteValue);
                 fsTbFile.Flush();
@@ -924,13 +913,13 @@ namespace ZBTools.BLL
             fs.Close(); // 关闭文件读取流 
             fs.Dispose();
             // e.txt must be closed before hashing so that all buffered text is on disk.
-            s.Close(); // 关闭写入流 
-            s.Dispose();
+            eTxtWriter.Close(); // 关闭写入流 
+            eTxtWriter.Dispose();
             // Hashes the Base64 text, not the encrypted bytes. Both temporary files are deleted
             // only after the hash succeeds.
-            string fileh = Sc.CalculateFileHash(p);
+            string fileh = Sc.CalculateFileHash(eTxtPath);
             File.Delete(encFilePath);//删除加密后的成文后的文件
-            File.Delete(p);
+            File.Delete(eTxtPath);
 
             buff = null; GC.Collect();
             return fileh;

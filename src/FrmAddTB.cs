@@ -50,14 +50,13 @@ namespace ZBTools
         /// </summary>
         private void btnSelZBFile_Click(object sender, EventArgs e)
         {
-            string strZBPath = string.Empty, strPath = string.Empty;
+            string strZBPath = string.Empty;
             openDlg.Title = "请选择招标文件";
             openDlg.Filter = "招标文件(*.QGCNZF)|*.QGCNZF";
             openDlg.Multiselect = false;
             if (DialogResult.OK != openDlg.ShowDialog()) return;
 
-            bool b = XmlHelper.IsXmlFile(openDlg.FileName);
-            if (!b)
+            if (!XmlHelper.IsXmlFile(openDlg.FileName))
             {
                 //文件不完整
                 MessageBox.Show("招标文件不完整，请检查招标文件或重新下载招标文件！");
@@ -87,22 +86,19 @@ namespace ZBTools
             openDlg.Multiselect = false;
             if (DialogResult.OK != openDlg.ShowDialog()) return;
 
-            bool b = XmlHelper.IsXmlFile(openDlg.FileName);
-            if (!b)
+            if (!XmlHelper.IsXmlFile(openDlg.FileName))
             {
                 //文件不完整
                 MessageBox.Show("答疑文件不完整，请检查答疑文件或重新下载答疑文件！");
                 return;
             }
-            string strPath = openDlg.FileName;
-            txtDyFile.Text = strPath;
+            txtDyFile.Text = openDlg.FileName;
         }
 
         private void btnSelTBFolder_Click(object sender, EventArgs e)
         {
             if (DialogResult.OK != folderDialog.ShowDialog()) return;
-            string strPath = folderDialog.SelectedPath;
-            txtTBFolder.Text = strPath;
+            txtTBFolder.Text = folderDialog.SelectedPath;
         }
 
 

@@ -141,22 +141,22 @@ namespace ZBTools
                         continue;
                     }
                     //处理投标技术文件
-                    string tenderName1 = tbNode.Attributes["TenderName"].Value;
-                    string arcPath1 = Path.Combine(rootFolder, "BiaoShu\\" + tenderName1);
+                    string tbTenderName = tbNode.Attributes["TenderName"].Value;
+                    string tbArcPath = Path.Combine(rootFolder, "BiaoShu\\" + tbTenderName);
                     // The copy keeps the archived name and lands directly in the bid file's
                     // folder, where OnExportPDF later looks for PDFs.
-                    string fileCopyFullName1 = Path.Combine(rootFolder, tenderName1);
-                    if (!IsPathInFolder(arcPath1, Path.Combine(rootFolder, "BiaoShu")) || !IsPathInFolder(fileCopyFullName1, rootFolder))
+                    string tbFileCopyFullName = Path.Combine(rootFolder, tbTenderName);
+                    if (!IsPathInFolder(tbArcPath, Path.Combine(rootFolder, "BiaoShu")) || !IsPathInFolder(tbFileCopyFullName, rootFolder))
                     {
                         continue;
                     }
                     //如果存在则删除
-                    if (File.Exists(fileCopyFullName1))
+                    if (File.Exists(tbFileCopyFullName))
                     {
-                        File.Delete(fileCopyFullName1);
+                        File.Delete(tbFileCopyFullName);
                     }
-                    File.Copy(arcPath1, fileCopyFullName1);
-                    AddTreeNode(Path.GetFileName(fileCopyFullName1), Path.GetFileNameWithoutExtension(fileCopyFullName1), fileCopyFullName1, 5, 0, null);
+                    File.Copy(tbArcPath, tbFileCopyFullName);
+                    AddTreeNode(Path.GetFileName(tbFileCopyFullName), Path.GetFileNameWithoutExtension(tbFileCopyFullName), tbFileCopyFullName, 5, 0, null);
 
                 }
                 catch
@@ -197,8 +197,8 @@ namespace ZBTools
             int iCount = 0;
             foreach (XmlNode sgzzsjNode in sgzzsjNodes)
             {
-                string fileCatalog1 = sgzzsjNode.Attributes["FileCatalog"].Value;//施工组织设计-01.01
-                if (fileCatalog1.IndexOf(fileCatalog + ".") == 0)
+                string nodeFileCatalog = sgzzsjNode.Attributes["FileCatalog"].Value;//施工组织设计-01.01
+                if (nodeFileCatalog.IndexOf(fileCatalog + ".") == 0)
                 {
                     childNodeList.Add(sgzzsjNode);
                     iCount++;

@@ -45,7 +45,7 @@ namespace ZBTools.WebService
             XmlDataDocument xmldoc = new XmlDataDocument();
             // A null resolver stops DTDs or external entities from being fetched while loading.
             xmldoc.XmlResolver = null;
-            ZBTools.SOLBERO.Service getString = new ZBTools.SOLBERO.Service();
+            ZBTools.SOLBERO.Service qyWebService = new ZBTools.SOLBERO.Service();
             string XmlString = "";
             
 
@@ -53,7 +53,7 @@ namespace ZBTools.WebService
             {
                 try
                 {
-                    XmlString = getString.GetJLQyAllInFo(validateCode, qyNameUTF8, OrgCode, Address);
+                    XmlString = qyWebService.GetJLQyAllInFo(validateCode, qyNameUTF8, OrgCode, Address);
                     // A reply without '<' is passed back unwrapped as a message.
                     if (!(XmlString.Contains("<"))) return XmlString;
                     xmldoc.LoadXml(XmlString);
@@ -81,22 +81,21 @@ namespace ZBTools.WebService
             {
                 string MyWSUrl = Properties.Settings.Default.QyServiceUrl + "/SJKCEpointWebService/ServiceKC.asmx";
 
-                string XmlString1 = HttpPostWebService(MyWSUrl, "GetJLQyAllInFo", validateCode, OrgCode);
+                XmlString = HttpPostWebService(MyWSUrl, "GetJLQyAllInFo", validateCode, OrgCode);
 
-                return @"<xml>" + XmlString1 + @"</xml>";              
+                return @"<xml>" + XmlString + @"</xml>";              
             }
             else if(qylx == "设计企业")
             {
                 string MyWSUrl = Properties.Settings.Default.QyServiceUrl + "/SJKCEpointWebService/ServiceSJ.asmx";
 
-                string XmlString1 = HttpPostWebService(MyWSUrl, "GetJLQyAllInFo", validateCode, OrgCode);
+                XmlString = HttpPostWebService(MyWSUrl, "GetJLQyAllInFo", validateCode, OrgCode);
 
-                return @"<xml>" + XmlString1 + @"</xml>";
+                return @"<xml>" + XmlString + @"</xml>";
             }
 
             // An unrecognized qylx reaches here with an empty document and returns "<xml></xml>".
-            string newxml = @"<xml>" + xmldoc.OuterXml + @"</xml>";
-            return newxml;
+            return @"<xml>" + xmldoc.OuterXml + @"</xml>";
         }
 
         private static string HttpPostWebService(string url, string method, string ValidateCode, string AssID)

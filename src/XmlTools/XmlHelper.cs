@@ -85,7 +85,7 @@ namespace XmlTools
 
         public static string GetValueByXmlTextReader(string xmlPath, string itemName)
         {
-            string r = "";
+            string strValue = "";
             XmlTextReader reader = null;
             try
             {
@@ -105,7 +105,7 @@ namespace XmlTools
                     // match, or on error, the result is "".
                     if (reader.Depth == 1 && reader.NodeType == XmlNodeType.Element && reader.Name == itemName)
                     {
-                        r = reader.ReadElementContentAsString();
+                        strValue = reader.ReadElementContentAsString();
                         break;
                     }
                 }
@@ -123,7 +123,7 @@ namespace XmlTools
                 System.GC.Collect();//强制垃圾回收
             }
 
-            return r;
+            return strValue;
         }
 
     }

@@ -117,36 +117,36 @@ namespace ZBTools.BLL
         /// <summary>
         /// 绑定节点树
         /// </summary>
-        /// <param name="node"></param>
+        /// <param name="parentNode"></param>
         /// <param name="xnlst"></param>
-        private void BindNodeFromXML(TreeNode tn, XmlNodeList xnlst)
+        private void BindNodeFromXML(TreeNode parentNode, XmlNodeList xnlst)
         {
             
             // Recursive. Only elements of type "tree" become nodes; elements without a name or
             // type, or of any other type, are skipped together with their subtree.
-            foreach (XmlNode x in xnlst)
+            foreach (XmlNode xmlChild in xnlst)
             {
                 bool bAddNode = true;
                 bool bIsEmpty = true;//节点是否有子节点
-                if (x.Attributes["name"] == null) continue;
-                if (String.IsNullOrEmpty(x.Attributes["name"].Value)) continue;
-                if (x.Attributes["type"] == null) continue;//type节点如node、tree
-                if (x.Attributes["type"].Value != "tree") continue;//目前只取树节点
+                if (xmlChild.Attributes["name"] == null) continue;
+                if (String.IsNullOrEmpty(xmlChild.Attributes["name"].Value)) continue;
+                if (xmlChild.Attributes["type"] == null) continue;//type节点如node、tree
+                if (xmlChild.Attributes["type"].Value != "tree") continue;//目前只取树节点
                 TreeNode node = new TreeNode();
-                node.Text = x.Attributes["name"].Value;
-                if (x.Attributes["bookmark"] != null) node.Tag = x.Attributes["bookmark"].Value;
+                node.Text = xmlChild.Attributes["name"].Value;
+                if (xmlChild.Attributes["bookmark"] != null) node.Tag = xmlChild.Attributes["bookmark"].Value;
                 // Convert.ToInt32 throws FormatException on a non-numeric imageindex or
                 // selectedimageindex, which aborts the whole bind.
-                if (x.Attributes["imageindex"] != null && !String.IsNullOrEmpty(x.Attributes["imageindex"].Value)) node.ImageIndex = Convert.ToInt32(x.Attributes["imageindex"].Value);
-                if (x.Attributes["selectedimageindex"] != null && !String.IsNullOrEmpty(x.Attributes["selectedimageindex"].Value)) node.SelectedImageIndex = Convert.ToInt32(x.Attributes["selectedimageindex"].Value);
-                if (x.Attributes["url"] != null) node.Name = x.Attributes["url"].Value;
-                if (x.Attributes["name"].Value.Contains("第一章"))
+                if (xmlChild.Attributes["imageindex"] != null && !String.IsNullOrEmpty(xmlChild.Attributes["imageindex"].Value)) node.ImageIndex = Convert.ToInt32(xmlChild.Attributes["imageindex"].Value);
+                if (xmlChild.Attributes["selectedimageindex"] != null && !String.IsNullOrEmpty(xmlChild.Attributes["selectedimageindex"].Value)) node.SelectedImageIndex = Convert.ToInt32(xmlChild.Attributes["selectedimageindex"].Value);
+                if (xmlChild.Attributes["url"] != null) node.Name = xmlChild.Attributes["url"].Value;
+                if (xmlChild.Attributes["name"].Value.Contains("第一章"))
                 {
                     // The chapter-one caption comes from the project values; if "第一章标题描述" is
                     // missing, the node text becomes empty.
                     node.Text = GetBiaoShuValue("第一章标题描述");
                 }
-                if (x.Attributes["name"].Value.Contains("第四章"))
+                if (xmlChild.Attributes["name"].Value.Contains("第四章"))
                 {
                     // Only an exact "0" under "采用合同格式" keeps the template chapter. Any other
                     // value, a missing key included, switches to the upload page.
@@ -165,10 +165,10 @@ namespace ZBTools.BLL
                     }
                 }
 
-                if (x.HasChildNodes && bIsEmpty) BindNodeFromXML(node, x.ChildNodes);
+                if (xmlChild.HasChildNodes && bIsEmpty) BindNodeFromXML(node, xmlChild.ChildNodes);
                 // Child nodes start collapsed; only the top-level groups are expanded.
                 node.Collapse();
-                if (bAddNode) tn.Nodes.Add(node);
+                if (bAddNode) parentNode.Nodes.Add(node);
             }
         }
         /// <summary>
@@ -229,27 +229,27 @@ namespace ZBTools.BLL
             xmldoc.AppendChild(xmldecl);
 
             //创建根节点
-            XmlElement bTable = xmldoc.CreateElement("", "XiangMuInfo", "");
+            XmlElement xiangMuInfo = xmldoc.CreateElement("", "XiangMuInfo", "");
             // Missing project values become empty attributes, since GetBiaoShuValue returns "" for
             // unknown names.
-            bTable.SetAttribute("XiangMuMC", GetBiaoShuValue("项目名称"));
-            bTable.SetAttribute("BiaoDuanBM", GetBiaoShuValue("标段编号"));
-            bTable.SetAttribute("BiaoDuanMC", GetBiaoShuValue("标段名称"));
-            bTable.SetAttribute("ZhaoBiaoDL", GetBiaoShuValue("招标代理机构名称")); 
-            bTable.SetAttribute("JianSheDW", GetBiaoShuValue("招标人名称"));
+            xiangMuInfo.SetAttribute("XiangMuMC", GetBiaoShuValue("项目名称"));
+            xiangMuInfo.SetAttribute("BiaoDuanBM", GetBiaoShuValue("标段编号"));
+            xiangMuInfo.SetAttribute("BiaoDuanMC", GetBiaoShuValue("标段名称"));
+            xiangMuInfo.SetAttribute("ZhaoBiaoDL", GetBiaoShuValue("招标代理机构名称")); 
+            xiangMuInfo.SetAttribute("JianSheDW", GetBiaoShuValue("招标人名称"));
             // These attributes are the same for every project, whatever the input values.
-            bTable.SetAttribute("AreaName", "南京");
-            bTable.SetAttribute("UseZBTempCode", "NJJL");
-            bTable.SetAttribute("UseZBTempName", "南京监理");
-            bTable.SetAttribute("ProjectType", "0205");
-            bTable.SetAttribute("Version", "4.0");
-            xmldoc.AppendChild(bTable);
+            xiangMuInfo.SetAttribute("AreaName", "南京");
+            xiangMuInfo.SetAttribute("UseZBTempCode", "NJJL");
+            xiangMuInfo.SetAttribute("UseZBTempName", "南京监理");
+            xiangMuInfo.SetAttribute("ProjectType", "0205");
+            xiangMuInfo.SetAttribute("Version", "4.0");
+            xmldoc.AppendChild(xiangMuInfo);
 
             //电子标书文件XML结构节点
             XmlElement JingJiBiao = xmldoc.CreateElement("", "JingJiBiao", "");
-            bTable.AppendChild(JingJiBiao);
+            xiangMuInfo.AppendChild(JingJiBiao);
             XmlElement BiaoShuElement = xmldoc.CreateElement("", "BiaoShu", "");//标书生成信息
-            bTable.AppendChild(BiaoShuElement);
+            xiangMuInfo.AppendChild(BiaoShuElement);
             //ZBInfo
             BiaoShuElement.AppendChild(getZBInfoElement(xmldoc));
             //价格规则
@@ -357,20 +357,20 @@ namespace ZBTools.BLL
             // The allowed deposit methods are packed as a sum of distinct powers of two, so every
             // combination has its own number. Wire and draft give 16 + 4 = 20, all four give 16 +
             // 8 + 4 + 32 = 60, and none gives 0.
-            int nElectricityValue = 16;//16-电汇
+            int nDianHuiValue = 16;//16-电汇
             int nZhuanZhiValue = 8;//8-支票转账
             int nHuiPiaoValue = 4;//4-汇票
-            int nBaoHanYue = 32;//32->保函
+            int nBaoHanValue = 32;//32->保函
             int nTotalValue = 0;
             // Each method counts only when its value is exactly "1"; a missing key adds nothing.
             if(GetBiaoShuValue("投标保证金委托代收代退形式电汇")=="1")
-                 nTotalValue += nElectricityValue;
+                 nTotalValue += nDianHuiValue;
              if(GetBiaoShuValue("投标保证金委托代收代退形式转账支票")=="1")
                  nTotalValue += nZhuanZhiValue;
              if(GetBiaoShuValue("投标保证金委托代收代退形式汇票")=="1")
                  nTotalValue += nHuiPiaoValue;
              if (GetBiaoShuValue("投标保证金委托代收代退形式保函") == "1")
-                 nTotalValue += nBaoHanYue;
+                 nTotalValue += nBaoHanValue;
             zbInfoMx.SetAttribute("MarkValue", nTotalValue.ToString());
             zbInfo.AppendChild(zbInfoMx);
             zbInfoMx = pDoc.CreateElement("", "ZBInfoMx", "");
@@ -1072,12 +1072,12 @@ namespace ZBTools.BLL
         {
             // The technical total comes first and the commercial total second; both ZFMX rows
             // carry Xh "1" and differ by ZfLx.
-            XmlElement EconomicES = pDoc.CreateElement("", "ZFSet", "");
+            XmlElement ZFSetElement = pDoc.CreateElement("", "ZFSet", "");
             //技术分（100分）
-            EconomicES.AppendChild(GetTechPingFengElement(pDoc));
+            ZFSetElement.AppendChild(GetTechPingFengElement(pDoc));
             //商务分（100分）
-            EconomicES.AppendChild(GetEcomicPingFengElement(pDoc));
-            return EconomicES;
+            ZFSetElement.AppendChild(GetEcomicPingFengElement(pDoc));
+            return ZFSetElement;
         }
         /// <summary>
         /// 生成技术部分评分总分
@@ -1121,9 +1121,9 @@ namespace ZBTools.BLL
         /// 生成商务评审-子节点
         /// </summary>
         /// <param name="pDoc"></param>
-        /// <param name="pEcomicES"></param>
+        /// <param name="pEconomicPS"></param>
         /// <returns></returns>
-        private XmlElement getEconomicCSElement(XmlDocument pDoc, ref XmlElement pEcomicES)
+        private XmlElement getEconomicCSElement(XmlDocument pDoc, ref XmlElement pEconomicPS)
         {
             string strJson = string.Empty;
             // dt starts empty and is replaced by each GetDataTableFromJson call below.
@@ -1150,11 +1150,11 @@ namespace ZBTools.BLL
             EconomicCS.SetAttribute("PFDMapUrl", "");
             EconomicCS.SetAttribute("PFDDangCi", "0");
             EconomicCS.SetAttribute("PFDMapDesp", "");
-            pEcomicES.AppendChild(EconomicCS);
+            pEconomicPS.AppendChild(EconomicCS);
              strJson = GetBiaoShuValue("评分标准监理机构人员总监评分标准");
              dt = GetDataTableFromJson(strJson);
              // Detail rows become Xh "1.1", "1.2", … and carry PFDMapUrl "监理机构人员表_表2".
-             GetEcomicCSElement(pDoc, ref pEcomicES, dt, "1", "监理机构人员表_表2");
+             GetEcomicCSElement(pDoc, ref pEconomicPS, dt, "1", "监理机构人员表_表2");
             #endregion
             #region 监理单位拟本工程监理人员其他人员分
             EconomicCS = pDoc.CreateElement("", "EconomicCS", "");
@@ -1178,10 +1178,10 @@ namespace ZBTools.BLL
             EconomicCS.SetAttribute("PFDMapUrl", "");
             EconomicCS.SetAttribute("PFDDangCi", "0");
             EconomicCS.SetAttribute("PFDMapDesp", "");
-            pEcomicES.AppendChild(EconomicCS);
+            pEconomicPS.AppendChild(EconomicCS);
             strJson = GetBiaoShuValue("评分标准监理机构人员其他人员评分标准");
             dt = GetDataTableFromJson(strJson);
-            GetEcomicCSElement(pDoc, ref pEcomicES, dt, "2", "监理机构人员表_表1");
+            GetEcomicCSElement(pDoc, ref pEconomicPS, dt, "2", "监理机构人员表_表1");
             #endregion
             #region 监理评标基准价
             string strJZJFormula = string.Empty;
@@ -1259,7 +1259,7 @@ namespace ZBTools.BLL
             EconomicCS.SetAttribute("PFDMapUrl", "A1");
             EconomicCS.SetAttribute("PFDDangCi", "0");
             EconomicCS.SetAttribute("PFDMapDesp", "");
-            pEcomicES.AppendChild(EconomicCS);
+            pEconomicPS.AppendChild(EconomicCS);
             #endregion
             #region 监理设施与设备
             bool bShowJLSS = true;
@@ -1299,12 +1299,12 @@ namespace ZBTools.BLL
                 EconomicCS.SetAttribute("PFDMapUrl", "");
                 EconomicCS.SetAttribute("PFDDangCi", "0");
                 EconomicCS.SetAttribute("PFDMapDesp", "");
-                pEcomicES.AppendChild(EconomicCS);
+                pEconomicPS.AppendChild(EconomicCS);
                 strJson = GetBiaoShuValue("评分标准监理设施与设备评分标准");
                 dt = GetDataTableFromJson(strJson);
                 // Detail rows are numbered "4.n" to match the parent, even when earlier items were
                 // left out.
-                GetEcomicCSElement(pDoc, ref pEcomicES, dt, "4", "1.9");
+                GetEcomicCSElement(pDoc, ref pEconomicPS, dt, "4", "1.9");
             }
             #endregion
             #region 监理单位完成企业监理业绩
@@ -1343,10 +1343,10 @@ namespace ZBTools.BLL
                 EconomicCS.SetAttribute("PFDMapUrl", "");
                 EconomicCS.SetAttribute("PFDDangCi", "0");
                 EconomicCS.SetAttribute("PFDMapDesp", "");
-                pEcomicES.AppendChild(EconomicCS);
+                pEconomicPS.AppendChild(EconomicCS);
                 strJson = GetBiaoShuValue("评分标准企业业绩评分标准");
                 dt = GetDataTableFromJson(strJson);
-                GetEcomicCSElement(pDoc, ref pEcomicES, dt, "5", "1.7");
+                GetEcomicCSElement(pDoc, ref pEconomicPS, dt, "5", "1.7");
             }
             #endregion
             #region 监理单位完成项目负责人监理业绩
@@ -1385,14 +1385,14 @@ namespace ZBTools.BLL
                 EconomicCS.SetAttribute("PFDMapUrl", "");
                 EconomicCS.SetAttribute("PFDDangCi", "0");
                 EconomicCS.SetAttribute("PFDMapDesp", "");
-                pEcomicES.AppendChild(EconomicCS);
+                pEconomicPS.AppendChild(EconomicCS);
                 strJson = GetBiaoShuValue("评分标准总监业绩评分标准");
                 dt = GetDataTableFromJson(strJson);
-                GetEcomicCSElement(pDoc, ref pEcomicES, dt, "6", "1.7");
+                GetEcomicCSElement(pDoc, ref pEconomicPS, dt, "6", "1.7");
             }
             #endregion
 
-            return pEcomicES;
+            return pEconomicPS;
         }
         private XmlElement getTechPSElement(XmlDocument pDoc)
         {
@@ -1404,9 +1404,9 @@ namespace ZBTools.BLL
         /// 生成技术评审-子节点 TechCS
         /// </summary>
         /// <param name="pDoc"></param>
-        /// <param name="pTechEs"></param>
+        /// <param name="pTechPS"></param>
         /// <returns></returns>
-        private XmlElement getTechCSElement(XmlDocument pDoc, ref XmlElement pTechEs)
+        private XmlElement getTechCSElement(XmlDocument pDoc, ref XmlElement pTechPS)
         {
             string strJson = "";
             DataTable dt = new DataTable("json");
@@ -1422,12 +1422,12 @@ namespace ZBTools.BLL
             TechCS.SetAttribute("IsMustPass", "0");
             TechCS.SetAttribute("PFDDangCi", "");
             TechCS.SetAttribute("PFDMapDesp", "");
-            pTechEs.AppendChild(TechCS);
+            pTechPS.AppendChild(TechCS);
             strJson = GetBiaoShuValue("评分标准监理方案评分标准");
             // GetJLFASelectDataTableFromJson drops unselected rows and renumbers the rest, so
             // detail Xh values run "1.1", "1.2", … without gaps.
             dt = GetJLFASelectDataTableFromJson(strJson);
-            GetTechCSElement(pDoc, ref pTechEs, dt, "1", "");
+            GetTechCSElement(pDoc, ref pTechPS, dt, "1", "");
 
             bool bShowFZRDB = false;
             if (0 == GetBiaoShuValue("是否需要负责人答辩").CompareTo("1")) bShowFZRDB = true;
@@ -1445,14 +1445,14 @@ namespace ZBTools.BLL
                 TechCS.SetAttribute("IsMustPass", "0");
                 TechCS.SetAttribute("PFDDangCi", "");
                 TechCS.SetAttribute("PFDMapDesp", "");
-                pTechEs.AppendChild(TechCS);
+                pTechPS.AppendChild(TechCS);
                 strJson = GetBiaoShuValue("评分标准负责人答辩评分标准");
                 dt = GetDataTableFromJson(strJson);
                 // Defence detail rows are numbered "2.n" and take every row of the table, selected
                 // or not.
-                GetTechCSElement(pDoc, ref pTechEs, dt, "2", "");
+                GetTechCSElement(pDoc, ref pTechPS, dt, "2", "");
             }
-            return pTechEs;
+            return pTechPS;
         }
         /// <summary>
         /// 生成商务评审xmlde 子节点
@@ -1464,14 +1464,14 @@ namespace ZBTools.BLL
         /// <param name="strPFDMapUrl"></param>
         private void GetEcomicCSElement(XmlDocument pDoc, ref XmlElement pEcomicPS, DataTable dt, string strZXH, string strPFDMapUrl)
         {
-            for (int x = 0; x < dt.Rows.Count; x++)
+            for (int rowIndex = 0; rowIndex < dt.Rows.Count; rowIndex++)
             {
-                int nZXH = x + 1;
+                int nZXH = rowIndex + 1;
                 string strXH = string.Format("{0}.{1}", strZXH, nZXH.ToString());
-                string strPSYS = dt.Rows[x]["Psys"].ToString();
-                string strPSBZ = dt.Rows[x]["Psbz"].ToString();
-                string strMaxDf = dt.Rows[x]["MaxDF"].ToString();
-                string strMinDf = dt.Rows[x]["MinDF"].ToString();
+                string strPSYS = dt.Rows[rowIndex]["Psys"].ToString();
+                string strPSBZ = dt.Rows[rowIndex]["Psbz"].ToString();
+                string strMaxDf = dt.Rows[rowIndex]["MaxDF"].ToString();
+                string strMinDf = dt.Rows[rowIndex]["MinDF"].ToString();
 
                 XmlElement EconomicCS = pDoc.CreateElement("", "EconomicCS", "");
                 EconomicCS.SetAttribute("Xh", strXH);
@@ -1508,15 +1508,15 @@ namespace ZBTools.BLL
         /// <param name="strPFDMapUrl"></param>
         private void GetTechCSElement(XmlDocument pDoc, ref XmlElement pTechPS, DataTable dt, string strZXH, string strPFDMapUrl)
         {
-            for (int x = 0; x < dt.Rows.Count; x++)
+            for (int rowIndex = 0; rowIndex < dt.Rows.Count; rowIndex++)
             {
-                int nZXH = x + 1;
+                int nZXH = rowIndex + 1;
                 string strXH = string.Format("{0}.{1}", strZXH, nZXH.ToString());
-                string strPSYS = dt.Rows[x]["Psys"].ToString();
-                string strPSBZ = dt.Rows[x]["Psbz"].ToString();
-                string strMaxDf = dt.Rows[x]["MaxDF"].ToString();
-                string strMinDf = dt.Rows[x]["MinDF"].ToString();
-                string strPingFenMethod = dt.Rows[x]["PingFenMethod"].ToString();
+                string strPSYS = dt.Rows[rowIndex]["Psys"].ToString();
+                string strPSBZ = dt.Rows[rowIndex]["Psbz"].ToString();
+                string strMaxDf = dt.Rows[rowIndex]["MaxDF"].ToString();
+                string strMinDf = dt.Rows[rowIndex]["MinDF"].ToString();
+                string strPingFenMethod = dt.Rows[rowIndex]["PingFenMethod"].ToString();
                 string strDangCi = "";
                 switch (strPingFenMethod)
                 {
@@ -1525,24 +1525,24 @@ namespace ZBTools.BLL
                     // upper bounds. YouFen 10, LiangFen 8, ZhongFen 6, ChaFen 3 give MaxDF "10"
                     // and "优(~10);良(~8);中(~6);差(~3)". Empty scores print as 0.
                     case "3":
-                        string strYouFen = String.IsNullOrEmpty(dt.Rows[x]["YouFen"].ToString()) ? "0" : dt.Rows[x]["YouFen"].ToString();
-                        string strLiangFen = String.IsNullOrEmpty(dt.Rows[x]["LiangFen"].ToString()) ? "0" : dt.Rows[x]["LiangFen"].ToString();
-                        string strZhongFen = String.IsNullOrEmpty(dt.Rows[x]["ZhongFen"].ToString()) ? "0" : dt.Rows[x]["ZhongFen"].ToString();
-                        string strChaFen = String.IsNullOrEmpty(dt.Rows[x]["ChaFen"].ToString()) ? "0" : dt.Rows[x]["ChaFen"].ToString();
+                        string strYouFen = String.IsNullOrEmpty(dt.Rows[rowIndex]["YouFen"].ToString()) ? "0" : dt.Rows[rowIndex]["YouFen"].ToString();
+                        string strLiangFen = String.IsNullOrEmpty(dt.Rows[rowIndex]["LiangFen"].ToString()) ? "0" : dt.Rows[rowIndex]["LiangFen"].ToString();
+                        string strZhongFen = String.IsNullOrEmpty(dt.Rows[rowIndex]["ZhongFen"].ToString()) ? "0" : dt.Rows[rowIndex]["ZhongFen"].ToString();
+                        string strChaFen = String.IsNullOrEmpty(dt.Rows[rowIndex]["ChaFen"].ToString()) ? "0" : dt.Rows[rowIndex]["ChaFen"].ToString();
                         strMaxDf = strYouFen;
                         strDangCi = string.Format("优(~{0});良(~{1});中(~{2});差(~{3})", strYouFen, strLiangFen, strZhongFen, strChaFen);
                         break;//分值等级判定
                     // Range method "4": MaxDF becomes YouMaxFen and each grade shows min~max. For
                     // example, "优(9~10);良(7~8);中(5~6);差(0~4)" with MaxDF "10".
                     case "4":
-                        string strYouMaxFen = String.IsNullOrEmpty(dt.Rows[x]["YouMaxFen"].ToString()) ? "0" : dt.Rows[x]["YouMaxFen"].ToString();
-                        string strYouMinFen = String.IsNullOrEmpty(dt.Rows[x]["YouMinFen"].ToString()) ? "0" : dt.Rows[x]["YouMinFen"].ToString();
-                        string strLiangMaxFen = String.IsNullOrEmpty(dt.Rows[x]["LiangMaxFen"].ToString()) ? "0" : dt.Rows[x]["LiangMaxFen"].ToString();
-                        string strLiangMinFen = String.IsNullOrEmpty(dt.Rows[x]["LiangMinFen"].ToString()) ? "0" : dt.Rows[x]["LiangMinFen"].ToString();
-                        string strZhongMaxFen = String.IsNullOrEmpty(dt.Rows[x]["ZhongMaxFen"].ToString()) ? "0" : dt.Rows[x]["ZhongMaxFen"].ToString();
-                        string strZhongMinFen = String.IsNullOrEmpty(dt.Rows[x]["ZhongMinFen"].ToString()) ? "0" : dt.Rows[x]["ZhongMinFen"].ToString();
-                        string strChaMaxFen = String.IsNullOrEmpty(dt.Rows[x]["ChaMaxFen"].ToString()) ? "0" : dt.Rows[x]["ChaMaxFen"].ToString();
-                        string strChaMinFen = String.IsNullOrEmpty(dt.Rows[x]["ChaMinFen"].ToString()) ? "0" : dt.Rows[x]["ChaMinFen"].ToString();
+                        string strYouMaxFen = String.IsNullOrEmpty(dt.Rows[rowIndex]["YouMaxFen"].ToString()) ? "0" : dt.Rows[rowIndex]["YouMaxFen"].ToString();
+                        string strYouMinFen = String.IsNullOrEmpty(dt.Rows[rowIndex]["YouMinFen"].ToString()) ? "0" : dt.Rows[rowIndex]["YouMinFen"].ToString();
+                        string strLiangMaxFen = String.IsNullOrEmpty(dt.Rows[rowIndex]["LiangMaxFen"].ToString()) ? "0" : dt.Rows[rowIndex]["LiangMaxFen"].ToString();
+                        string strLiangMinFen = String.IsNullOrEmpty(dt.Rows[rowIndex]["LiangMinFen"].ToString()) ? "0" : dt.Rows[rowIndex]["LiangMinFen"].ToString();
+                        string strZhongMaxFen = String.IsNullOrEmpty(dt.Rows[rowIndex]["ZhongMaxFen"].ToString()) ? "0" : dt.Rows[rowIndex]["ZhongMaxFen"].ToString();
+                        string strZhongMinFen = String.IsNullOrEmpty(dt.Rows[rowIndex]["ZhongMinFen"].ToString()) ? "0" : dt.Rows[rowIndex]["ZhongMinFen"].ToString();
+                        string strChaMaxFen = String.IsNullOrEmpty(dt.Rows[rowIndex]["ChaMaxFen"].ToString()) ? "0" : dt.Rows[rowIndex]["ChaMaxFen"].ToString();
+                        string strChaMinFen = String.IsNullOrEmpty(dt.Rows[rowIndex]["ChaMinFen"].ToString()) ? "0" : dt.Rows[rowIndex]["ChaMinFen"].ToString();
                         strMaxDf = strYouMaxFen;
                         strDangCi = string.Format("优({0}~{1});良({2}~{3});中({4}~{5});差({6}~{7})", strYouMinFen, strYouMaxFen, strLiangMinFen, strLiangMaxFen, strZhongMinFen, strZhongMaxFen, strChaMinFen, strChaMaxFen);
                         break;//分值区间等级判定
@@ -1738,19 +1738,19 @@ namespace ZBTools.BLL
                 List<string> list = new List<string>();
                 foreach (XmlNode node in xmlNodeList)
                 {
-                    string strDivJson = JsonConvert.SerializeXmlNode(node);
+                    string strItemJson = JsonConvert.SerializeXmlNode(node);
                     // SerializeXmlNode wraps the attributes as {"ITEM":{"@ProjectName":…}}. The
                     // wrapper prefix and the last brace are cut, and the '@' in front of each name
                     // is removed, so {"ITEM":{"@ProjectName":"A","@LastTime":"B"}} becomes
                     // {"ProjectName":"A","LastTime":"B"}. A value that starts with '@' loses it
                     // too.
-                    if (strDivJson.Length > 10)
+                    if (strItemJson.Length > 10)
                     {
-                        strDivJson = strDivJson.Replace("{\"ITEM\":", "");
-                        strDivJson = strDivJson.Substring(0, strDivJson.Length - 1);
-                        strDivJson = strDivJson.Replace("\"@", "\"");
+                        strItemJson = strItemJson.Replace("{\"ITEM\":", "");
+                        strItemJson = strItemJson.Substring(0, strItemJson.Length - 1);
+                        strItemJson = strItemJson.Replace("\"@", "\"");
                     }
-                    list.Add(strDivJson);
+                    list.Add(strItemJson);
                 }
                 // Objects are joined in file order, so the most recently prepended project comes
                 // first.
@@ -2240,17 +2240,17 @@ namespace ZBTools.BLL
                 for (int i = 0; i < count; i++)
                 {
                     int startIndex = i;
-                    int index2 = -1;
+                    int equalsIndex = -1;
                     while (i < count)
                     {
                         char ch = queryString[i];
                         if (ch == '=')
                         {
-                            if (index2 < 0)
+                            if (equalsIndex < 0)
                             {
                                 // Only the first '=' splits key from value; later ones stay in the
                                 // value, so "b=x=y" gives b = "x=y".
-                                index2 = i;
+                                equalsIndex = i;
                             }
                         }
                         else if (ch == '&')
@@ -2259,26 +2259,26 @@ namespace ZBTools.BLL
                         }
                         i++;
                     }
-                    string str = null;
-                    string str2 = null;
-                    if (index2 >= 0)
+                    string key = null;
+                    string value = null;
+                    if (equalsIndex >= 0)
                     {
-                        str = queryString.Substring(startIndex, index2 - startIndex);
-                        str2 = queryString.Substring(index2 + 1, (i - index2) - 1);
+                        key = queryString.Substring(startIndex, equalsIndex - startIndex);
+                        value = queryString.Substring(equalsIndex + 1, (i - equalsIndex) - 1);
                     }
                     else
                     {
                         // A segment without '=' becomes a key with a null value. An empty segment,
                         // as between "&&", becomes the empty key.
-                        str = queryString.Substring(startIndex, i - startIndex);
+                        key = queryString.Substring(startIndex, i - startIndex);
                     }
                     if (isEncoded)
                     {
-                        result[MyUrlDeCode(str, encoding)] = MyUrlDeCode(str2, encoding);
+                        result[MyUrlDeCode(key, encoding)] = MyUrlDeCode(value, encoding);
                     }
                     else
                     {
-                        result[str] = str2;
+                        result[key] = value;
                     }
                     // A trailing '&' adds an empty entry under the null key.
                     if ((i == (count - 1)) && (queryString[i] == '&'))
@@ -2307,13 +2307,13 @@ namespace ZBTools.BLL
             {
                 Encoding utf8 = Encoding.UTF8;
                 //首先用utf-8进行解码                     
-                string code = System.Web.HttpUtility.UrlDecode(str.ToUpper(), utf8);
+                string decoded = System.Web.HttpUtility.UrlDecode(str.ToUpper(), utf8);
                 //将已经解码的字符再次进行编码.    
-                string encode = System.Web.HttpUtility.UrlEncode(code, utf8).ToUpper();
+                string reEncoded = System.Web.HttpUtility.UrlEncode(decoded, utf8).ToUpper();
                 // The comparison is against the upper-cased input, so hex digits of either case match.
                 // "%E4%B8%AD", "%e4%b8%ad" and plain "abc" round-trip and decode as UTF-8; bytes
                 // that are not valid UTF-8 such as "%D6%D0" fall through to GB2312.
-                if (str.ToUpper() == encode)
+                if (str.ToUpper() == reEncoded)
                     encoding = Encoding.UTF8;
                 else
                     encoding = Encoding.GetEncoding("gb2312");
@@ -2361,12 +2361,12 @@ namespace ZBTools.BLL
             {
                 XmlNode NXH = row.SelectSingleNode("Xh");
                 string strXH = NXH.InnerText;
-                XmlNode Nmxxh = row.SelectSingleNode("IsSelect");
+                XmlNode NIsSelect = row.SelectSingleNode("IsSelect");
                 // A row without IsSelect counts as unselected and is dropped.
-                string strMXXH = "0";
-                if (Nmxxh != null)
+                string strIsSelect = "0";
+                if (NIsSelect != null)
                 {
-                    strMXXH = Nmxxh.InnerText;
+                    strIsSelect = NIsSelect.InnerText;
                 }
                 
                 // Every other field must be present in each row, even in rows that are dropped; a
@@ -2404,14 +2404,14 @@ namespace ZBTools.BLL
                 XmlNode NChaMinFen = row.SelectSingleNode("ChaMinFen");
                 string strChaMinFen = NChaMinFen.InnerText;
                 
-                XmlNode node = row.SelectSingleNode("PingFenMethod");
-                string strPFMethod = node.InnerText;
+                XmlNode NPFMethod = row.SelectSingleNode("PingFenMethod");
+                string strPFMethod = NPFMethod.InnerText;
                 XmlNode NPFDescription = row.SelectSingleNode("PingFenDescription");
                 string strPFDescription = NPFDescription.InnerText;
                
                 // "true", "yes" and "1", in any letter case, keep the row; everything else drops
                 // it.
-                switch (strMXXH.ToLower())
+                switch (strIsSelect.ToLower())
                 {
                     case "true":
                     case "yes":
@@ -2421,7 +2421,7 @@ namespace ZBTools.BLL
                             DataRow dr = dt.NewRow();
                             // Xh is renumbered 1..n over the kept rows; the source Xh is not kept.
                             dr["Xh"] = dt.Rows.Count + 1;
-                            dr["IsSelect"] = strMXXH;
+                            dr["IsSelect"] = strIsSelect;
                             dr["Psys"] = strPSYS;
                             dr["Psbz"] = strPSBZ;
                             dr["MaxDF"] = strMaxDF;
@@ -2487,7 +2487,7 @@ namespace ZBTools.BLL
             {
                 XmlNode NXH = row.SelectSingleNode("Xh");
                 string strXH = NXH.InnerText;
-                string strMXXH = "0";
+                string strIsSelect = "0";
                 XmlNode NPSYS = row.SelectSingleNode("Psys");
                 string strPSYS = NPSYS.InnerText;
                 XmlNode NPSBZ = row.SelectSingleNode("Psbz");
@@ -2520,14 +2520,14 @@ namespace ZBTools.BLL
                 string strChaMaxFen = NChaMaxFen.InnerText;
                 XmlNode NChaMinFen = row.SelectSingleNode("ChaMinFen");
                 string strChaMinFen = NChaMinFen.InnerText;
-                XmlNode node = row.SelectSingleNode("PingFenMethod");
-                string strPFMethod = node.InnerText;
+                XmlNode NPFMethod = row.SelectSingleNode("PingFenMethod");
+                string strPFMethod = NPFMethod.InnerText;
                 XmlNode NPFDescription = row.SelectSingleNode("PingFenDescription");
                 string strPFDescription = NPFDescription.InnerText;
                 //逐行写入datatable
                 DataRow dr = dt.NewRow();
                 dr["Xh"] = dt.Rows.Count + 1;
-                dr["IsSelect"] = strMXXH;
+                dr["IsSelect"] = strIsSelect;
                 dr["Psys"] = strPSYS;
                 dr["Psbz"] = strPSBZ;
                 dr["MaxDF"] = strMaxDF;

@@ -1471,7 +1471,6 @@ namespace ZBTools.BLL
                 string strPSYS = dt.Rows[rowIndex]["Psys"].ToString();
                 string strPSBZ = dt.Rows[rowIndex]["Psbz"].ToString();
                 string strMaxDf = dt.Rows[rowIndex]["MaxDF"].ToString();
-                string strMinDf = dt.Rows[rowIndex]["MinDF"].ToString();
 
                 XmlElement EconomicCS = pDoc.CreateElement("", "EconomicCS", "");
                 EconomicCS.SetAttribute("Xh", strXH);
@@ -1608,14 +1607,12 @@ namespace ZBTools.BLL
         {
             // Empty element; it is still appended, so XXPS always has a Zhps child, as it has a
             // Qtps child below.
-            XmlElement Zhps = pDoc.CreateElement("", "Zhps", "");
-            return Zhps;
+            return pDoc.CreateElement("", "Zhps", "");
         }
 
         private XmlElement getQtpsESElement(XmlDocument pDoc)
         {
-            XmlElement Qtps = pDoc.CreateElement("", "Qtps", "");
-            return Qtps;
+            return pDoc.CreateElement("", "Qtps", "");
         }
 
         /// <summary>
@@ -1626,8 +1623,7 @@ namespace ZBTools.BLL
         private XmlElement getFBTKElement(XmlDocument pDoc)
         {
             // Empty element, appended after XXPS so PFMethod always ends with FBTK.
-            XmlElement FBTK = pDoc.CreateElement("", "FBTK", "");
-            return FBTK;
+            return pDoc.CreateElement("", "FBTK", "");
         }
         /// <summary>
         /// 生成非标偏离条款节点 子节点
@@ -1650,8 +1646,7 @@ namespace ZBTools.BLL
         private XmlElement getNetFileElement(XmlDocument pDoc)
         {
             // Empty element; BiaoShu always has a NetFile child before ZBFileTender.
-            XmlElement NetFile = pDoc.CreateElement("", "NetFile", "");            
-            return NetFile;
+            return pDoc.CreateElement("", "NetFile", "");
         }
         /// <summary>
         /// 生成所有招标文件节点子节点
@@ -1812,7 +1807,7 @@ namespace ZBTools.BLL
                 xe.SetAttribute("ProjectPath", model.ProjectPath.Replace("\\", "\\\\"));
                 // LastTime reads like "2016年05月03日09:30:00".
                 xe.SetAttribute("LastTime", System.DateTime.Now.ToString("yyyy年MM月dd日HH:mm:ss"));
-                XmlNode xn2 = xmldoc.DocumentElement.PrependChild(xe);   //插入到当前节点的首部
+                xmldoc.DocumentElement.PrependChild(xe);   //插入到当前节点的首部
                 xmldoc.Save(strFile);
                 bRet = true;
             }
@@ -1883,7 +1878,7 @@ namespace ZBTools.BLL
                     xe.SetAttribute("ProjectName", GetXMMC(strPrjPath));
                     xe.SetAttribute("ProjectPath", strPrjPath);
                     xe.SetAttribute("LastTime", System.DateTime.Now.ToString("yyyy年MM月dd日HH:mm:ss"));
-                    XmlNode xn2 = xmldoc.DocumentElement.PrependChild(xe);   //插入到当前节点的首部
+                    xmldoc.DocumentElement.PrependChild(xe);   //插入到当前节点的首部
                     xmldoc.Save(strFile);
                 }
             }
@@ -2198,7 +2193,7 @@ namespace ZBTools.BLL
             // An existing directory is left as it is.
             if (Directory.Exists(strMapDataPath)) return ;
             //创建目录
-            DirectoryInfo dir = Directory.CreateDirectory(strMapDataPath);
+            Directory.CreateDirectory(strMapDataPath);
         }
 
 

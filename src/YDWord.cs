@@ -28,10 +28,10 @@ namespace ZBTools
 
         public class ReplaceHtml : IReplacingCallback
         {
-            string cellText;
-            public ReplaceHtml(string _cellText)
+            string replaceText;
+            public ReplaceHtml(string _replaceText)
             {
-                cellText = _cellText;
+                replaceText = _replaceText;
             }
 
             /// <summary>
@@ -50,9 +50,9 @@ namespace ZBTools
                 // single remaining segment is written after a paragraph break, whichever side of
                 // the tag it came from. With several segments, each one ends with a paragraph
                 // break: "a<br />b" becomes a¶b¶.
-                if (cellText.Contains("<br />"))
+                if (replaceText.Contains("<br />"))
                 {
-                    string[] txtArr = cellText.Split(new string[] { "<br />" }, StringSplitOptions.RemoveEmptyEntries);
+                    string[] txtArr = replaceText.Split(new string[] { "<br />" }, StringSplitOptions.RemoveEmptyEntries);
                     if(txtArr.Length==1){
                         builder.Writeln();
                         builder.Write(txtArr[0]);
@@ -67,7 +67,7 @@ namespace ZBTools
                 }
                 else
                 {
-                    builder.Write(cellText);
+                    builder.Write(replaceText);
                 }
 
                 return ReplaceAction.Replace;
@@ -203,15 +203,15 @@ namespace ZBTools
                     // last row first so that row i + 1 exists.
                     int index = i + 1;
                     string arrname = ArrName[i].ToString();
-                    string bef = ReplaceBRToWriteLine( ArrDYOldValue[i].ToString());
-                    string aft = ReplaceBRToWriteLine(ArrDYNewValue[i].ToString());
+                    string oldValue = ReplaceBRToWriteLine( ArrDYOldValue[i].ToString());
+                    string newValue = ReplaceBRToWriteLine(ArrDYNewValue[i].ToString());
                     // The document name and paragraph name share one cell, separated by a line
                     // feed.
-                    string newzjName = String.Format("{0}\n{1}", ArrDocumentName[i].ToString(),ArrParaName[i].ToString());
+                    string chapName = String.Format("{0}\n{1}", ArrDocumentName[i].ToString(),ArrParaName[i].ToString());
 
                     AddTableRow(tBody);
                     AddDYDescriptionCell(builder, index, index.ToString(),
-                        newzjName, arrname, bef, aft);
+                        chapName, arrname, oldValue, newValue);
                 }
                 builder.MoveToDocumentEnd();
 
@@ -818,15 +818,15 @@ namespace ZBTools
             // When there is no defense item, one fixed template row is removed: index 25, or index
             // 16 when 资格审查方式 is "0". The removal happens before the row count is read, so
             // currentRow already reflects it.
-            int tableBegin = 25;
+            int removedRowIndex = 25;
             if (!bIfInclude)
             {
                 if (0 == GetBiaoShuValue("资格审查方式", ArrName, ArrValue).CompareTo("0"))
                 {
-                    tableBegin = 16;
+                    removedRowIndex = 16;
                 }
 
-                ((RowCollection)docTb.Rows).RemoveAt(tableBegin);  
+                ((RowCollection)docTb.Rows).RemoveAt(removedRowIndex);  
             }
 
             //监理方案
@@ -1138,18 +1138,18 @@ namespace ZBTools
             // prototype is at 27.
             int currentRow = 24;
 
-            int businessNumZhijian = currentRow;
-            Row businessRow = tbody.Rows[currentRow];
+            int yejiNum = currentRow;
+            Row yejiRow = tbody.Rows[currentRow];
 
             // The DataTable must have TYPE, PSYS and PSBZ columns.
-            DataRow[] drBus = dt.Select("TYPE='业绩评分'");
+            DataRow[] drYeji = dt.Select("TYPE='业绩评分'");
 
-            foreach (DataRow rBus in drBus)
+            foreach (DataRow rBus in drYeji)
             {
                 // The prototype is cloned with its content, so the fixed cells of the group are
                 // copied. Each clone goes directly after the previously inserted row, which keeps
                 // the items in DataTable order.
-                Row newRow = (Row)businessRow.Clone(true);
+                Row newRow = (Row)yejiRow.Clone(true);
                 currentRow++;
                 tbody.Rows.Insert(currentRow, newRow);
 
@@ -1157,14 +1157,14 @@ namespace ZBTools
             }
 
             currentRow++;
-            int businessNumGuarantee = currentRow;
-            Row businessRowGuarantee = tbody.Rows[currentRow];
+            int caiwuNum = currentRow;
+            Row caiwuRow = tbody.Rows[currentRow];
 
-            DataRow[] drBusGuarantee = dt.Select("TYPE='财务状况评分'");
+            DataRow[] drCaiwu = dt.Select("TYPE='财务状况评分'");
 
-            foreach (DataRow rBus in drBusGuarantee)
+            foreach (DataRow rBus in drCaiwu)
             {
-                Row newRow = (Row)businessRowGuarantee.Clone(true);
+                Row newRow = (Row)caiwuRow.Clone(true);
                 currentRow++;
                 tbody.Rows.Insert(currentRow, newRow);
 
@@ -1172,14 +1172,14 @@ namespace ZBTools
             }
 
             currentRow++;
-            int businessNumProject = currentRow;
-            Row businessRowProject = tbody.Rows[currentRow];
+            int xinyuNum = currentRow;
+            Row xinyuRow = tbody.Rows[currentRow];
 
-            DataRow[] drBusProject = dt.Select("TYPE='信誉评分'");
+            DataRow[] drXinyu = dt.Select("TYPE='信誉评分'");
 
-            foreach (DataRow rBus in drBusProject)
+            foreach (DataRow rBus in drXinyu)
             {
-                Row newRow = (Row)businessRowProject.Clone(true);
+                Row newRow = (Row)xinyuRow.Clone(true);
                 currentRow++;
                 tbody.Rows.Insert(currentRow, newRow);
 
@@ -1187,14 +1187,14 @@ namespace ZBTools
             }
 
             currentRow++;
-            int businessNumTask = currentRow;
-            Row businessRowTask = tbody.Rows[currentRow];
+            int fuwuNum = currentRow;
+            Row fuwuRow = tbody.Rows[currentRow];
 
-            DataRow[] drBusTask = dt.Select("TYPE='服务评分'");
+            DataRow[] drFuwu = dt.Select("TYPE='服务评分'");
 
-            foreach (DataRow rBus in drBusTask)
+            foreach (DataRow rBus in drFuwu)
             {
-                Row newRow = (Row)businessRowTask.Clone(true);
+                Row newRow = (Row)fuwuRow.Clone(true);
                 currentRow++;
                 tbody.Rows.Insert(currentRow, newRow);
 
@@ -1202,29 +1202,29 @@ namespace ZBTools
             }
 
             // The merge starts are set only after all groups are inserted. AddPBMethodCell marks
-            // every clone, the first included, as Previous. Row businessNumX + 1 is the first
+            // every clone, the first included, as Previous. Row <group>Num + 1 is the first
             // clone of each group, and this resets it to First so each group gets its own merged
             // range.
-            builder.MoveToCell(0, businessNumZhijian + 1, 2, 0);
+            builder.MoveToCell(0, yejiNum + 1, 2, 0);
             builder.CellFormat.VerticalMerge = CellMerge.First;
-            builder.MoveToCell(0, businessNumGuarantee + 1, 2, 0);
+            builder.MoveToCell(0, caiwuNum + 1, 2, 0);
             builder.CellFormat.VerticalMerge = CellMerge.First;
-            builder.MoveToCell(0, businessNumProject + 1, 2, 0);
+            builder.MoveToCell(0, xinyuNum + 1, 2, 0);
             builder.CellFormat.VerticalMerge = CellMerge.First;
-            builder.MoveToCell(0, businessNumTask + 1, 1, 0);
+            builder.MoveToCell(0, fuwuNum + 1, 1, 0);
             builder.CellFormat.VerticalMerge = CellMerge.First;
-            builder.MoveToCell(0, businessNumTask + 1, 2, 0);
+            builder.MoveToCell(0, fuwuNum + 1, 2, 0);
             builder.CellFormat.VerticalMerge = CellMerge.First;
 
             // The prototype rows are removed last, by reference. Until then every row index used
             // above, including the merge starts, still counts them in place.
-            tbody.Rows.Remove(businessRow);
-            tbody.Rows.Remove(businessRowGuarantee);
-            tbody.Rows.Remove(businessRowProject);
-            tbody.Rows.Remove(businessRowTask);
+            tbody.Rows.Remove(yejiRow);
+            tbody.Rows.Remove(caiwuRow);
+            tbody.Rows.Remove(xinyuRow);
+            tbody.Rows.Remove(fuwuRow);
 
             string priceValue = string.Empty;
-            string correcttierValue = string.Empty;
+            string xiangYingScoreValue = string.Empty;
             // Here the last match wins, because the loop does not break.
             for (int i = 0; i < ArrName.Count; i++)
             {
@@ -1232,13 +1232,13 @@ namespace ZBTools
                     priceValue = ArrValue[i].ToString();
 
                 if (ArrName[i].ToString() == "详细评审招标文件响应评分")
-                    correcttierValue = ArrValue[i].ToString();
+                    xiangYingScoreValue = ArrValue[i].ToString();
             }
 
 
             // The value named 详细评审招标文件响应评分 fills the {详细评审响应性评分} token.
             aDoc.Range.Replace("{详细评审报价评分}", priceValue, false, false);
-            aDoc.Range.Replace("{详细评审响应性评分}", correcttierValue, false, false);
+            aDoc.Range.Replace("{详细评审响应性评分}", xiangYingScoreValue, false, false);
 
             aDoc.Save(strDestPath);
             return strDestPath;
@@ -1487,14 +1487,14 @@ namespace ZBTools
                                         // Dictionary keys for members carry no suffix for the
                                         // first member and the member number after that, so member
                                         // 1 reads {联合体注册号} and member 2 reads {联合体注册号2}.
-                                        string index = i == 1 ? "" : i.ToString();
+                                        string keySuffix = i == 1 ? "" : i.ToString();
                                         if (ifForbidGWArea == "1")
                                         {
                                             ((Row)tbInfo.Rows[8]).Cells[0].RemoveAllChildren();
                                             AddTableCellText(builder, i, 8, 0, "★营业执照", "", ParagraphAlignment.Center, true, System.Drawing.Color.Black, CellMerge.None);
                                             ((Row)tbInfo.Rows[8]).Cells[2].RemoveAllChildren();
-                                            AddTableCellText(builder, i, 8, 2, dicData["{联合体注册号" + index + "}"], "", ParagraphAlignment.Center, true, System.Drawing.Color.Black, CellMerge.None);
-                                            string stryyzzdzzlhcs = GetDzQyzzContents(dicData["{联合体电子企业资质表" + index + "}"]);
+                                            AddTableCellText(builder, i, 8, 2, dicData["{联合体注册号" + keySuffix + "}"], "", ParagraphAlignment.Center, true, System.Drawing.Color.Black, CellMerge.None);
+                                            string stryyzzdzzlhcs = GetDzQyzzContents(dicData["{联合体电子企业资质表" + keySuffix + "}"]);
                                             if (stryyzzdzzlhcs == "")
                                             {
                                                 MessageBox.Show("未获取到联合体电子企业资质，如您认为从国家及各类政务信息系统获取企业营业执照、资质证书信息有误的，请在‘投标人基本情况表扫描件’处上传相应证照原件扫描件。请检查PDF文件中的内容是否正确！");
@@ -1504,7 +1504,7 @@ namespace ZBTools
                                             AddTableCellText(builder, i, 10, 0, "★企业资质", "", ParagraphAlignment.Center, true, System.Drawing.Color.Black, CellMerge.None);
                                             ((Row)tbInfo.Rows[10]).Cells[2].RemoveAllChildren();
                                             AddTableCellText(builder, i, 10, 2, stryyzzdzzlhcs, "", ParagraphAlignment.Center, true, System.Drawing.Color.Black, CellMerge.None);
-                                            string strqyxydzzlhcs = GetDzXyfContents(dicData["{联合体电子信用分表" + index + "}"]);
+                                            string strqyxydzzlhcs = GetDzXyfContents(dicData["{联合体电子信用分表" + keySuffix + "}"]);
                                             if (strqyxydzzlhcs == "")
                                             {
                                                 MessageBox.Show("未获取到南京市建筑业企业信用管理档案，请检查PDF文件中的内容是否正确！");
@@ -1513,14 +1513,14 @@ namespace ZBTools
                                             ((Row)tbInfo.Rows[11]).Cells[1].RemoveAllChildren();
                                             AddTableCellText(builder, i, 11, 1, strqyxydzzlhcs, "", ParagraphAlignment.Center, true, System.Drawing.Color.Black, CellMerge.None);
                                             ((Row)tbInfo.Rows[13]).Cells[1].RemoveAllChildren();
-                                            AddTableCellText(builder, i, 13, 1, dicData["{联合体企业简介" + index + "}"], "", ParagraphAlignment.Left, false);
+                                            AddTableCellText(builder, i, 13, 1, dicData["{联合体企业简介" + keySuffix + "}"], "", ParagraphAlignment.Left, false);
 
                                             ((Row)tbInfo.Rows[9]).Remove();
                                         }
                                         else
                                         {
                                             ((Row)tbInfo.Rows[14]).Cells[1].RemoveAllChildren();
-                                            AddTableCellText(builder, i, 14, 1, dicData["{联合体企业简介" + index + "}"], "", ParagraphAlignment.Left, false);
+                                            AddTableCellText(builder, i, 14, 1, dicData["{联合体企业简介" + keySuffix + "}"], "", ParagraphAlignment.Left, false);
                                         }
                                     }
                                     else
@@ -1637,22 +1637,22 @@ namespace ZBTools
         public static int AddNewWordTable(Document doc, DocumentBuilder builder, int afterTableIndex, string key,
             string json, Dictionary<string, string> dicData)
         {
-            string www = dicData["{投标人是否联合体}"];//是否需要联合体
+            string stristltyNeed = dicData["{投标人是否联合体}"];//是否需要联合体
             string stristltyNum = dicData["{投标单位个数}"];//联合体单位数量
             if (stristltyNum == "")
             {
-                if (www == "1") stristltyNum = "2"; else stristltyNum = "1";
+                if (stristltyNeed == "1") stristltyNum = "2"; else stristltyNum = "1";
             }
 
             int countTBDW = System.Convert.ToInt32(stristltyNum);
             string xmjlly = dicData["{项目经理来源}"];//项目经理来源
 
             //监理机构人员需要特别处理
-            int tableIndex = 0;
+            int insertedCount = 0;
             // lhtcount adds the selected rows of every member list, so one detail table exists for
             // each selected item across all units.
             int lhtcount = 0;
-            if (www == "1")
+            if (stristltyNeed == "1")
             {
                 for (int i = 1; i < countTBDW; i++)
                 {
@@ -1667,12 +1667,12 @@ namespace ZBTools
                     }
                     if (strUseKey != "")
                     {
-                        string strTemp = dicData[strUseKey];
-                        if (string.IsNullOrEmpty(strTemp))
-                            strTemp = "[]";
+                        string memberJson = dicData[strUseKey];
+                        if (string.IsNullOrEmpty(memberJson))
+                            memberJson = "[]";
 
-                        strTemp = "{\"root\":{\"TotalRows\":" + strTemp + "}}";
-                        XmlDocument xmldoc = JsonConvert.DeserializeXmlNode(strTemp);
+                        memberJson = "{\"root\":{\"TotalRows\":" + memberJson + "}}";
+                        XmlDocument xmldoc = JsonConvert.DeserializeXmlNode(memberJson);
                         XmlNode rootnode = xmldoc.DocumentElement;
                         if (rootnode != null)
                         {
@@ -1687,12 +1687,12 @@ namespace ZBTools
                 json = "[]";
 
             json = "{\"root\":{\"TotalRows\":" + json + "}}";
-            XmlDocument xmldoc1 = JsonConvert.DeserializeXmlNode(json);
-            XmlNode rootnode1 = xmldoc1.DocumentElement;
-            if (rootnode1 == null) return tableIndex;
+            XmlDocument leadXmlDoc = JsonConvert.DeserializeXmlNode(json);
+            XmlNode leadRoot = leadXmlDoc.DocumentElement;
+            if (leadRoot == null) return insertedCount;
             // Each JSON row holds one isSelect element, so this counts the selected rows.
-            XmlNodeList nodelist = rootnode1.SelectNodes("TotalRows/isSelect[text()='true']");
-            if (nodelist == null) return tableIndex;
+            XmlNodeList nodelist = leadRoot.SelectNodes("TotalRows/isSelect[text()='true']");
+            if (nodelist == null) return insertedCount;
 
             // With afterTableIndex 1, the original table holds the first item, so one fewer clone
             // is made. Three selected items give two clones and fill tables 1, 2 and 3.
@@ -1713,11 +1713,11 @@ namespace ZBTools
                 tb.ParentNode.InsertAfter(para, tb);
                 builder.MoveTo(para);
                 builder.InsertBreak(BreakType.PageBreak);
-                tableIndex++;
+                insertedCount++;
             }
 
-            nodelist = rootnode1.SelectNodes("TotalRows");
-            if (nodelist == null) return tableIndex;
+            nodelist = leadRoot.SelectNodes("TotalRows");
+            if (nodelist == null) return insertedCount;
 
             //最终需填写的节点列表
             List<XmlNode> li = new List<XmlNode>();
@@ -1738,18 +1738,18 @@ namespace ZBTools
 
             // Member rows are appended after the lead unit's rows, in member order. This matches
             // the order used to count the clones.
-            if (www == "1")
+            if (stristltyNeed == "1")
             {
                 for (int i = 1; i < countTBDW; i++)
                 {
-                    string strUseKey = i == 1 ? "" : i.ToString();
+                    string keySuffix = i == 1 ? "" : i.ToString();
                     if (key == "{监理人员表}")
                     {
-                        li = GetLhtRenyuan(dicData["{联合体监理人员表" + strUseKey + "}"], li, xmjlly);
+                        li = GetLhtRenyuan(dicData["{联合体监理人员表" + keySuffix + "}"], li, xmjlly);
                     }
                     if (key == "{业绩资料表}")
                     {
-                        li = GetLhtSelected(dicData["{联合体业绩资料表" + strUseKey + "}"], li);
+                        li = GetLhtSelected(dicData["{联合体业绩资料表" + keySuffix + "}"], li);
                     }
                 }
             }
@@ -1760,8 +1760,8 @@ namespace ZBTools
             // table, starting at index 1.
             foreach (XmlNode node in li)
             {
-                string selectYJZLRow = GetSingleNodeText(node, "isSelect");
-                if (selectYJZLRow == null || selectYJZLRow != "true")
+                string selected = GetSingleNodeText(node, "isSelect");
+                if (selected == null || selected != "true")
                     continue;
 
                 currenttableIndex++;
@@ -1784,14 +1784,14 @@ namespace ZBTools
                     case "{监理人员表}":
                         AddTableCellText(builder, currenttableIndex, 0, 1, GetSingleNodeText(node, "ZJGangwei"), "", ParagraphAlignment.Left, false);
 
-                        string testurl = GetSingleNodeText(node, "hyperlink");
+                        string hyperlink = GetSingleNodeText(node, "hyperlink");
                         // An empty link only warns. AddTableCellText then writes the name as plain
                         // text.
-                        if (testurl == "")
+                        if (hyperlink == "")
                         {
                             MessageBox.Show("监理人员出现空链接，请检查PDF文件中的链接是否正确！");
                         }
-                        AddTableCellText(builder, currenttableIndex, 1, 1, GetSingleNodeText(node, "PeopleName"), testurl, ParagraphAlignment.Left, false);
+                        AddTableCellText(builder, currenttableIndex, 1, 1, GetSingleNodeText(node, "PeopleName"), hyperlink, ParagraphAlignment.Left, false);
                         AddTableCellText(builder, currenttableIndex, 1, 3, GetSingleNodeText(node, "ZJSex"), "", ParagraphAlignment.Left, false);
                         AddTableCellText(builder, currenttableIndex, 1, 5, GetSingleNodeText(node, "Age"), "", ParagraphAlignment.Left, false);
                         AddTableCellText(builder, currenttableIndex, 2, 1, GetSingleNodeText(node, "ZhiCheng"), "", ParagraphAlignment.Left, false);
@@ -1806,7 +1806,7 @@ namespace ZBTools
                         break;
                 }
             }
-            return tableIndex;
+            return insertedCount;
         }
 
         private static List<XmlNode> GetLhtSelected(string json, List<XmlNode> li)
@@ -1858,12 +1858,12 @@ namespace ZBTools
             if (nodelist == null) return 0;
             int currentRow = defaultRowIndex;
 
-            int tb3index = defaultRowIndex;//序号
+            int rowIndex = defaultRowIndex;//序号
             if (key == "{投标函附录表}")
             {
                 // For this key numbering starts after the template's fixed rows: the first new row
                 // is index 6 and is numbered "6". Other keys start at index 1, numbered "1".
-                tb3index = currentRow = 5;
+                rowIndex = currentRow = 5;
             }
 
             string xmjlly = dicData["{项目经理来源}"];//项目经理来源
@@ -1947,15 +1947,15 @@ namespace ZBTools
             }
             foreach (XmlNode node in li)
             {
-                string selectYJZLRow = GetSingleNodeText(node, "isSelect");
-                if (selectYJZLRow != null && selectYJZLRow == "true")
+                string selected = GetSingleNodeText(node, "isSelect");
+                if (selected != null && selected == "true")
                 {
                     currentRow++;
-                    tb3index++;
+                    rowIndex++;
                     AddTableRow(table);
                     // Column 0 takes the running number, and the row's cells are filled by fixed
                     // column position.
-                    AddTableCellText(builder, tableIndex, tb3index, 0, currentRow.ToString());
+                    AddTableCellText(builder, tableIndex, rowIndex, 0, currentRow.ToString());
                     string NodeUrl = GetSingleNodeText(node, "hyperlink");
                     switch (key)
                     {
@@ -1964,15 +1964,15 @@ namespace ZBTools
                             {
                                 MessageBox.Show("人员出现空链接，请检查PDF文件中的链接是否正确！");
                             }
-                            AddTableCellText(builder, tableIndex, tb3index, 1, GetSingleNodeText(node, "PeopleName"), NodeUrl);
-                            AddTableCellText(builder, tableIndex, tb3index, 2, GetSingleNodeText(node, "ZJGangwei"));
-                            AddTableCellText(builder, tableIndex, tb3index, 3, GetSingleNodeText(node, "Age"));
-                            AddTableCellText(builder, tableIndex, tb3index, 4, GetSingleNodeText(node, "ZJSex"));
-                            AddTableCellText(builder, tableIndex, tb3index, 5, GetSingleNodeText(node, "ZhiCheng"));
-                            AddTableCellText(builder, tableIndex, tb3index, 6, GetZhenghsu(node, "JLZigeZS"));
-                            AddTableCellText(builder, tableIndex, tb3index, 7, GetZhenghsu(node, "QTZhiYeInFo"));
-                            AddTableCellText(builder, tableIndex, tb3index, 8, GetZhenghsu(node, "GangweiZS"));
-                            AddTableCellText(builder, tableIndex, tb3index, 9, GetSingleNodeText(node, "remark"));
+                            AddTableCellText(builder, tableIndex, rowIndex, 1, GetSingleNodeText(node, "PeopleName"), NodeUrl);
+                            AddTableCellText(builder, tableIndex, rowIndex, 2, GetSingleNodeText(node, "ZJGangwei"));
+                            AddTableCellText(builder, tableIndex, rowIndex, 3, GetSingleNodeText(node, "Age"));
+                            AddTableCellText(builder, tableIndex, rowIndex, 4, GetSingleNodeText(node, "ZJSex"));
+                            AddTableCellText(builder, tableIndex, rowIndex, 5, GetSingleNodeText(node, "ZhiCheng"));
+                            AddTableCellText(builder, tableIndex, rowIndex, 6, GetZhenghsu(node, "JLZigeZS"));
+                            AddTableCellText(builder, tableIndex, rowIndex, 7, GetZhenghsu(node, "QTZhiYeInFo"));
+                            AddTableCellText(builder, tableIndex, rowIndex, 8, GetZhenghsu(node, "GangweiZS"));
+                            AddTableCellText(builder, tableIndex, rowIndex, 9, GetSingleNodeText(node, "remark"));
 
 
 
@@ -1982,28 +1982,28 @@ namespace ZBTools
                             {
                                 MessageBox.Show("业绩资料出现空链接，请检查PDF文件中的链接是否正确！");
                             }
-                            AddTableCellText(builder, tableIndex, tb3index, 1, GetSingleNodeText(node, "BiaoDuanName"), NodeUrl);
-                            AddTableCellText(builder, tableIndex, tb3index, 2, GetSingleNodeText(node, "JianSheDanWeiName"));
-                            AddTableCellText(builder, tableIndex, tb3index, 3, GetSingleNodeText(node, "TouziGuimo"));
-                            AddTableCellText(builder, tableIndex, tb3index, 4, GetChineseDate(GetSingleNodeText(node, "ZhongBiaoDate"), 1));
-                            AddTableCellText(builder, tableIndex, tb3index, 5, GetSingleNodeText(node, "PName"));
-                            AddTableCellText(builder, tableIndex, tb3index, 6, GetSingleNodeText(node, "remark"));
+                            AddTableCellText(builder, tableIndex, rowIndex, 1, GetSingleNodeText(node, "BiaoDuanName"), NodeUrl);
+                            AddTableCellText(builder, tableIndex, rowIndex, 2, GetSingleNodeText(node, "JianSheDanWeiName"));
+                            AddTableCellText(builder, tableIndex, rowIndex, 3, GetSingleNodeText(node, "TouziGuimo"));
+                            AddTableCellText(builder, tableIndex, rowIndex, 4, GetChineseDate(GetSingleNodeText(node, "ZhongBiaoDate"), 1));
+                            AddTableCellText(builder, tableIndex, rowIndex, 5, GetSingleNodeText(node, "PName"));
+                            AddTableCellText(builder, tableIndex, rowIndex, 6, GetSingleNodeText(node, "remark"));
 
                             break;
                         case "{获奖情况表}":
-                            AddTableCellText(builder, tableIndex, tb3index, 1, GetAwardGrade(GetSingleNodeText(node, "AwardGrade")));
+                            AddTableCellText(builder, tableIndex, rowIndex, 1, GetAwardGrade(GetSingleNodeText(node, "AwardGrade")));
                             //添加超链接
                             if (NodeUrl == "")
                             {
                                 MessageBox.Show("获奖情况出现空链接，请检查PDF文件中的链接是否正确！");
                             }
-                            AddTableCellText(builder, tableIndex, tb3index, 2, GetSingleNodeText(node, "AwardName"), NodeUrl);
+                            AddTableCellText(builder, tableIndex, rowIndex, 2, GetSingleNodeText(node, "AwardName"), NodeUrl);
 
-                            AddTableCellText(builder, tableIndex, tb3index, 3, GetSingleNodeText(node, "AwardProject"));
-                            AddTableCellText(builder, tableIndex, tb3index, 4, GetSingleNodeText(node, "AwardDepartment"));
-                            AddTableCellText(builder, tableIndex, tb3index, 5, GetChineseDate(GetSingleNodeText(node, "AwardDate"), 1));
-                            AddTableCellText(builder, tableIndex, tb3index, 6, GetSingleNodeText(node, "WenJianNo"));
-                            AddTableCellText(builder, tableIndex, tb3index, 7, GetSingleNodeText(node, "remark"));
+                            AddTableCellText(builder, tableIndex, rowIndex, 3, GetSingleNodeText(node, "AwardProject"));
+                            AddTableCellText(builder, tableIndex, rowIndex, 4, GetSingleNodeText(node, "AwardDepartment"));
+                            AddTableCellText(builder, tableIndex, rowIndex, 5, GetChineseDate(GetSingleNodeText(node, "AwardDate"), 1));
+                            AddTableCellText(builder, tableIndex, rowIndex, 6, GetSingleNodeText(node, "WenJianNo"));
+                            AddTableCellText(builder, tableIndex, rowIndex, 7, GetSingleNodeText(node, "remark"));
                             break;
                         case "{信誉情况表}":
                             //添加超链接
@@ -2011,11 +2011,11 @@ namespace ZBTools
                             {
                                 MessageBox.Show("信誉情况出现空链接，请检查PDF文件中的链接是否正确！");
                             }
-                            AddTableCellText(builder, tableIndex, tb3index, 1, GetSingleNodeText(node, "AwardName"), NodeUrl);
+                            AddTableCellText(builder, tableIndex, rowIndex, 1, GetSingleNodeText(node, "AwardName"), NodeUrl);
 
-                            AddTableCellText(builder, tableIndex, tb3index, 2, GetSingleNodeText(node, "AwardDepartment"));
-                            AddTableCellText(builder, tableIndex, tb3index, 3, GetChineseDate(GetSingleNodeText(node, "AwardDate"), 1));
-                            AddTableCellText(builder, tableIndex, tb3index, 4, GetSingleNodeText(node, "remark"));
+                            AddTableCellText(builder, tableIndex, rowIndex, 2, GetSingleNodeText(node, "AwardDepartment"));
+                            AddTableCellText(builder, tableIndex, rowIndex, 3, GetChineseDate(GetSingleNodeText(node, "AwardDate"), 1));
+                            AddTableCellText(builder, tableIndex, rowIndex, 4, GetSingleNodeText(node, "remark"));
                             break;
                         case "{财务情况表}":
 
@@ -2023,10 +2023,10 @@ namespace ZBTools
                             {
                                 MessageBox.Show("财务情况出现空链接，请检查PDF文件中的链接是否正确！");
                             }
-                            AddTableCellText(builder, tableIndex, tb3index, 1, GetSingleNodeText(node, "MaterialName"), NodeUrl);
-                            AddTableCellText(builder, tableIndex, tb3index, 2, GetSingleNodeText(node, "CWYear"));
-                            AddTableCellText(builder, tableIndex, tb3index, 3, GetSingleNodeText(node, "ShenJiDanWeiName"));
-                            AddTableCellText(builder, tableIndex, tb3index, 4, GetSingleNodeText(node, "remark"));
+                            AddTableCellText(builder, tableIndex, rowIndex, 1, GetSingleNodeText(node, "MaterialName"), NodeUrl);
+                            AddTableCellText(builder, tableIndex, rowIndex, 2, GetSingleNodeText(node, "CWYear"));
+                            AddTableCellText(builder, tableIndex, rowIndex, 3, GetSingleNodeText(node, "ShenJiDanWeiName"));
+                            AddTableCellText(builder, tableIndex, rowIndex, 4, GetSingleNodeText(node, "remark"));
                             break;
                         case "{拟投入的设施与设备表}":
                             //添加超链接
@@ -2034,32 +2034,32 @@ namespace ZBTools
                             {
                                 MessageBox.Show("设施与设备出现空链接，请检查PDF文件中的链接是否正确！");
                             }
-                            AddTableCellText(builder, tableIndex, tb3index, 1, GetSingleNodeText(node, "EquipName"), NodeUrl);
-                            AddTableCellText(builder, tableIndex, tb3index, 2, GetSingleNodeText(node, "EquipBrand"));
-                            AddTableCellText(builder, tableIndex, tb3index, 3, GetSingleNodeText(node, "EquipGuiGe"));
-                            AddTableCellText(builder, tableIndex, tb3index, 4, GetSingleNodeText(node, "EquipArea"));
-                            AddTableCellText(builder, tableIndex, tb3index, 5, GetSingleNodeText(node, "Amount"));
-                            AddTableCellText(builder, tableIndex, tb3index, 6, GetChineseDate(GetSingleNodeText(node, "EquipBuyDate"), 1));
-                            AddTableCellText(builder, tableIndex, tb3index, 7, GetSingleNodeText(node, "remark"));
+                            AddTableCellText(builder, tableIndex, rowIndex, 1, GetSingleNodeText(node, "EquipName"), NodeUrl);
+                            AddTableCellText(builder, tableIndex, rowIndex, 2, GetSingleNodeText(node, "EquipBrand"));
+                            AddTableCellText(builder, tableIndex, rowIndex, 3, GetSingleNodeText(node, "EquipGuiGe"));
+                            AddTableCellText(builder, tableIndex, rowIndex, 4, GetSingleNodeText(node, "EquipArea"));
+                            AddTableCellText(builder, tableIndex, rowIndex, 5, GetSingleNodeText(node, "Amount"));
+                            AddTableCellText(builder, tableIndex, rowIndex, 6, GetChineseDate(GetSingleNodeText(node, "EquipBuyDate"), 1));
+                            AddTableCellText(builder, tableIndex, rowIndex, 7, GetSingleNodeText(node, "remark"));
                             //添加超链接
                             NodeUrl = GetSingleNodeText(node, "fphzlhtUrl");
                             if (NodeUrl == "")
                             {
                                 MessageBox.Show("设备发票或租赁合同出现空链接，请检查PDF文件中的链接是否正确！");
                             }
-                            AddTableCellText(builder, tableIndex, tb3index, 8, "查看附件", NodeUrl);
+                            AddTableCellText(builder, tableIndex, rowIndex, 8, "查看附件", NodeUrl);
                             //添加超链接
                             NodeUrl = GetSingleNodeText(node, "jdggqkUrl");
                             if (NodeUrl == "")
                             {
                                 MessageBox.Show("设备检定合格情况出现空链接，请检查PDF文件中的链接是否正确！");
                             }
-                            AddTableCellText(builder, tableIndex, tb3index, 9, "查看附件", NodeUrl);
+                            AddTableCellText(builder, tableIndex, rowIndex, 9, "查看附件", NodeUrl);
                             break;
                         case "{资质证明表}":
-                            AddTableCellText(builder, tableIndex, tb3index, 1, GetSingleNodeText(node, "ZhengShuNo"));
-                            AddTableCellText(builder, tableIndex, tb3index, 2, GetSingleNodeText(node, "ShowZY"));
-                            AddTableCellText(builder, tableIndex, tb3index, 3, GetChineseDate(GetSingleNodeText(node, "DeadlineDate"), 1));
+                            AddTableCellText(builder, tableIndex, rowIndex, 1, GetSingleNodeText(node, "ZhengShuNo"));
+                            AddTableCellText(builder, tableIndex, rowIndex, 2, GetSingleNodeText(node, "ShowZY"));
+                            AddTableCellText(builder, tableIndex, rowIndex, 3, GetChineseDate(GetSingleNodeText(node, "DeadlineDate"), 1));
 
                             break;
                     }
@@ -2068,17 +2068,17 @@ namespace ZBTools
                 if (key == "{投标函附录表}")
                 {
                     currentRow++;
-                    tb3index++;
+                    rowIndex++;
                     AddTableRow(table);
-                    AddTableCellText(builder, tableIndex, tb3index, 0, currentRow.ToString());
-                    AddTableCellText(builder, tableIndex, tb3index, 1, GetSingleNodeText(node, "TKName"), "", ParagraphAlignment.Left, false);
-                    AddTableCellText(builder, tableIndex, tb3index, 2, GetSingleNodeText(node, "TKContents"), "", ParagraphAlignment.Left, false);
-                    AddTableCellText(builder, tableIndex, tb3index, 3, GetSingleNodeText(node, "remark"), "", ParagraphAlignment.Left, false);
+                    AddTableCellText(builder, tableIndex, rowIndex, 0, currentRow.ToString());
+                    AddTableCellText(builder, tableIndex, rowIndex, 1, GetSingleNodeText(node, "TKName"), "", ParagraphAlignment.Left, false);
+                    AddTableCellText(builder, tableIndex, rowIndex, 2, GetSingleNodeText(node, "TKContents"), "", ParagraphAlignment.Left, false);
+                    AddTableCellText(builder, tableIndex, rowIndex, 3, GetSingleNodeText(node, "remark"), "", ParagraphAlignment.Left, false);
                 }
             }
             // The return value is the index of the last row written, or the start index when
             // nothing was added.
-            return tb3index;
+            return rowIndex;
         }
 
         /// <summary>
@@ -2289,16 +2289,16 @@ namespace ZBTools
         /// <returns></returns>
         public static string GetZizhiLevelContents(string json)
         {
-            string strlhryNum = "";
+            string strResult = "";
             if (string.IsNullOrEmpty(json))
                 json = "[]";
 
             json = "{\"root\":{\"TotalRows\":" + json + "}}";
             XmlDocument xmldoc = JsonConvert.DeserializeXmlNode(json);
             System.Xml.XmlNode rootnode = xmldoc.DocumentElement;
-            if (rootnode == null) return strlhryNum;
+            if (rootnode == null) return strResult;
             XmlNodeList nodelist = rootnode.SelectNodes("TotalRows");
-            if (nodelist == null) return strlhryNum;
+            if (nodelist == null) return strResult;
             // Starting at -1 puts a separator before every selected item except the first.
             int existNum = -1;
             foreach (XmlNode node in nodelist)
@@ -2309,39 +2309,39 @@ namespace ZBTools
                     existNum++;
                     if (existNum > 0)
                     {
-                        strlhryNum += "<br />";
+                        strResult += "<br />";
                     }
-                    strlhryNum += GetSingleNodeText(node, "ShowZY");
+                    strResult += GetSingleNodeText(node, "ShowZY");
                 }
             }
-            return strlhryNum;
+            return strResult;
         }
-        private static string GetZhenghsu(XmlNode node, string type)
+        private static string GetZhenghsu(XmlNode node, string certElement)
         {
-            string strlhryNum = "";
+            string strResult = "";
             // Each selected certificate gives "name（number）", and certificates are joined with
             // "<br />". JLZigeZS takes its name from ZhengName, all others from ShowZy.
-            XmlNodeList nodelist = node.SelectNodes(type);
-            if (nodelist == null || nodelist.Count == 0) return strlhryNum;
+            XmlNodeList nodelist = node.SelectNodes(certElement);
+            if (nodelist == null || nodelist.Count == 0) return strResult;
             String strTemp;
-            foreach (XmlNode node1 in nodelist)
+            foreach (XmlNode certNode in nodelist)
             {
                 try
                 {
-                    string selected = GetSingleNodeText(node1, "isSelect");
+                    string selected = GetSingleNodeText(certNode, "isSelect");
                     if (selected != null && selected == "true")
                     {
-                        if (strlhryNum != "") strlhryNum += "<br />";
+                        if (strResult != "") strResult += "<br />";
                         //监理资格证书站点和别的不一样 特殊处理
-                        if (type == "JLZigeZS")
+                        if (certElement == "JLZigeZS")
                         {
-                            strlhryNum += GetSingleNodeText(node1, "ZhengName");
+                            strResult += GetSingleNodeText(certNode, "ZhengName");
                         }
                         else
                         {
-                            strlhryNum += GetSingleNodeText(node1, "ShowZy");
+                            strResult += GetSingleNodeText(certNode, "ShowZy");
                         }
-                        strlhryNum += "（" + GetSingleNodeText(node1, "ZhengNO") + "）";
+                        strResult += "（" + GetSingleNodeText(certNode, "ZhengNO") + "）";
                     }
                 }
                 catch (Exception ex)
@@ -2349,7 +2349,7 @@ namespace ZBTools
                     strTemp = ex.Message;
                 }
             }
-            return strlhryNum;
+            return strResult;
         }
         private static string GetSingleNodeText(XmlNode parentNode, string xpath)
         {
@@ -2405,38 +2405,38 @@ namespace ZBTools
         /// <returns></returns>
         private static string GetDzQyzzContents(string json)
         {
-            string strlhryNum = "";
+            string strResult = "";
             if (string.IsNullOrEmpty(json))
                 json = "[]";
 
             json = "{\"root\":{\"TotalRows\":" + json + "}}";
             XmlDocument xmldoc = JsonConvert.DeserializeXmlNode(json);
             System.Xml.XmlNode rootnode = xmldoc.DocumentElement;
-            if (rootnode == null) return strlhryNum;
+            if (rootnode == null) return strResult;
             XmlNodeList nodelist = rootnode.SelectNodes("TotalRows");
-            if (nodelist == null) return strlhryNum;
-            strlhryNum = "";
+            if (nodelist == null) return strResult;
+            strResult = "";
             foreach (XmlNode node in nodelist)
             {
                 string selected = GetSingleNodeText(node, "isSelect");
                 if (selected != null && selected == "true")
                 {
-                    if (strlhryNum != "")
+                    if (strResult != "")
                     {
-                        strlhryNum += Environment.NewLine;
+                        strResult += Environment.NewLine;
                     }
                     // Each selected qualification reads: names joined by commas, the certificate
                     // number in full-width parentheses, then the validity date. Entries are
                     // separated by line breaks.
-                    strlhryNum += GetZZMCContents(node) + "（" + GetSingleNodeText(node, "ZZZSH") + "），有效期：" + getAPPROVALDATE(GetSingleNodeText(node, "ZSYXQ"));//企业资质
+                    strResult += GetZZMCContents(node) + "（" + GetSingleNodeText(node, "ZZZSH") + "），有效期：" + getAPPROVALDATE(GetSingleNodeText(node, "ZSYXQ"));//企业资质
                 }
             }
-            return strlhryNum;
+            return strResult;
         }
 
         private static string GetZZMCContents(XmlNode node)
         {
-            string strlhryNum = "";
+            string strResult = "";
             // Newtonsoft turns JSON properties that start with "@" into XML attributes. The name
             // items must therefore carry "@isSelect":"true" to be picked up.
             XmlNodeList nodelist = node.SelectNodes("ZZMC/MC[@isSelect='true']");
@@ -2444,11 +2444,11 @@ namespace ZBTools
             {
                 foreach (XmlNode i_node in nodelist)
                 {
-                    if (strlhryNum != "") strlhryNum += ",";
-                    strlhryNum += i_node.InnerText;
+                    if (strResult != "") strResult += ",";
+                    strResult += i_node.InnerText;
                 }
             }
-            return strlhryNum;
+            return strResult;
         }
 
         /// <summary>
@@ -2458,34 +2458,34 @@ namespace ZBTools
         /// <returns></returns>
         private static string GetDzYyzzContents(string json, string tyshxydm)
         {
-            string strlhryNum = "";
+            string strResult = "";
             if (string.IsNullOrEmpty(json))
                 json = "[]";
 
             json = "{\"root\":{\"TotalRows\":" + json + "}}";
             XmlDocument xmldoc = JsonConvert.DeserializeXmlNode(json);
             System.Xml.XmlNode rootnode = xmldoc.DocumentElement;
-            if (rootnode == null) return strlhryNum;
+            if (rootnode == null) return strResult;
             XmlNodeList nodelist = rootnode.SelectNodes("TotalRows");
-            if (nodelist == null) return strlhryNum;
+            if (nodelist == null) return strResult;
             // The result starts with the passed code, and the status of the first selected entry
             // is appended to it.
-            strlhryNum = tyshxydm;
+            strResult = tyshxydm;
 
             foreach (XmlNode node in nodelist)
             {
                 string selected = GetSingleNodeText(node, "isSelect");
                 if (selected != null && selected == "true")
                 {
-                    if (strlhryNum != "")
+                    if (strResult != "")
                     {
-                        strlhryNum += Environment.NewLine;
+                        strResult += Environment.NewLine;
                     }
-                    strlhryNum += GetSingleNodeText(node, "REGIST_STATUS");//营业执照状态
+                    strResult += GetSingleNodeText(node, "REGIST_STATUS");//营业执照状态
                     break;
                 }
             }
-            return strlhryNum;
+            return strResult;
         }
 
         /// <summary>
@@ -2495,33 +2495,33 @@ namespace ZBTools
         /// <returns></returns>
         private static string GetDzXyfContents(string json)
         {
-            string strlhryNum = "";
+            string strResult = "";
             if (string.IsNullOrEmpty(json))
                 json = "[]";
 
             json = "{\"root\":{\"TotalRows\":" + json + "}}";
             XmlDocument xmldoc = JsonConvert.DeserializeXmlNode(json);
             System.Xml.XmlNode rootnode = xmldoc.DocumentElement;
-            if (rootnode == null) return strlhryNum;
+            if (rootnode == null) return strResult;
             XmlNodeList nodelist = rootnode.SelectNodes("TotalRows");
-            if (nodelist == null) return strlhryNum;
+            if (nodelist == null) return strResult;
 
             foreach (XmlNode node in nodelist)
             {
                 string selected = GetSingleNodeText(node, "isSelect");
                 if (selected != null && selected == "true")
                 {
-                    if (strlhryNum != "")
+                    if (strResult != "")
                     {
-                        strlhryNum += Environment.NewLine;
+                        strResult += Environment.NewLine;
                     }
                     // Only the first selected entry is used. It is written as three lines: number,
                     // status and year.
-                    strlhryNum += GetSingleNodeText(node, "MANAGERNUMBER") + Environment.NewLine + "状态：" + getAPPLYSTATUS(GetSingleNodeText(node, "APPLYSTATUS")) + Environment.NewLine + "年度：" + GetSingleNodeText(node, "YEARFLAG");
+                    strResult += GetSingleNodeText(node, "MANAGERNUMBER") + Environment.NewLine + "状态：" + getAPPLYSTATUS(GetSingleNodeText(node, "APPLYSTATUS")) + Environment.NewLine + "年度：" + GetSingleNodeText(node, "YEARFLAG");
                     break;
                 }
             }
-            return strlhryNum;
+            return strResult;
         }
 
         /// <summary>
@@ -2531,17 +2531,17 @@ namespace ZBTools
         /// <returns></returns>
         public static string GetDzQyzzContentsToTBXml(string json)
         {
-            string strlhryNum = "";
+            string strResult = "";
             if (string.IsNullOrEmpty(json))
                 json = "[]";
 
             json = "{\"root\":{\"TotalRows\":" + json + "}}";
             XmlDocument xmldoc = JsonConvert.DeserializeXmlNode(json);
             System.Xml.XmlNode rootnode = xmldoc.DocumentElement;
-            if (rootnode == null) return strlhryNum;
+            if (rootnode == null) return strResult;
             XmlNodeList nodelist = rootnode.SelectNodes("TotalRows");
-            if (nodelist == null) return strlhryNum;
-            strlhryNum = "";
+            if (nodelist == null) return strResult;
+            strResult = "";
             int numExist = -1;
             foreach (XmlNode node in nodelist)
             {
@@ -2553,12 +2553,12 @@ namespace ZBTools
                     {
                         // Qualifications are separated by semicolons, and the names within one
                         // qualification by commas.
-                        strlhryNum += ";";//资质之间添加分号隔开
+                        strResult += ";";//资质之间添加分号隔开
                     }
-                    strlhryNum += GetZZMCContents(node);
+                    strResult += GetZZMCContents(node);
                 }
             }
-            return strlhryNum;
+            return strResult;
         }
 
         /// <summary>

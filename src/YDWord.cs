@@ -732,7 +732,7 @@ namespace ZBTools
 
             // The row count is taken before the row is added, so currentRow is the index of the
             // new row.
-            int currentRow = ((RowCollection)docTb.Rows).Count;
+            int currentRow = docTb.Rows.Count;
 
             AddTableRow(docTb);
             // The note row spans all three columns, First followed by Previous twice. It is
@@ -774,7 +774,7 @@ namespace ZBTools
             DataTable dt = bll.GetContractRowDataTableFromJson(strJson);
 
             // The header row is at the top, and the last two rows stay at the bottom.
-            int currentRow = ((RowCollection)docTb.Rows).Count;
+            int currentRow = docTb.Rows.Count;
 
             //最后两行为实际金额，监理机构工作人员酬金；及总监酬金发放方案
             //第一行为标题
@@ -826,7 +826,7 @@ namespace ZBTools
                     removedRowIndex = 16;
                 }
 
-                ((RowCollection)docTb.Rows).RemoveAt(removedRowIndex);  
+                docTb.Rows.RemoveAt(removedRowIndex);  
             }
 
             //监理方案
@@ -838,7 +838,7 @@ namespace ZBTools
 
             //添加行
            
-            int currentRow = ((RowCollection)docTb.Rows).Count-1;
+            int currentRow = docTb.Rows.Count-1;
               string psys = "";
                     string pszb = "";
             if (dt.Rows.Count > 0)
@@ -1434,9 +1434,9 @@ namespace ZBTools
                             {
                                 //如果选择"企业简介需要填写专家姓名、单位"
                                 //国税、营业执照合并
-                                ((Row)tbInfo.Rows[8]).Cells[0].RemoveAllChildren();
+                                tbInfo.Rows[8].Cells[0].RemoveAllChildren();
                                 AddTableCellText(builder, 0, 8, 0, "★营业执照", "", ParagraphAlignment.Center, true, System.Drawing.Color.Black, CellMerge.None);
-                                ((Row)tbInfo.Rows[8]).Cells[2].RemoveAllChildren();
+                                tbInfo.Rows[8].Cells[2].RemoveAllChildren();
                                 AddTableCellText(builder, 0, 8, 2, dicData["{注册号}"], "", ParagraphAlignment.Center, true, System.Drawing.Color.Black, CellMerge.None);
                                 // An empty result is replaced by a pointer to the scanned copy
                                 // after the user is warned.
@@ -1447,9 +1447,9 @@ namespace ZBTools
                                     stryyzzdzzlhcs = "详见扫描件";
                                 }
                                 //企业资质
-                                ((Row)tbInfo.Rows[10]).Cells[0].RemoveAllChildren();
+                                tbInfo.Rows[10].Cells[0].RemoveAllChildren();
                                 AddTableCellText(builder, 0, 10, 0, "★企业资质", "", ParagraphAlignment.Center, true, System.Drawing.Color.Black, CellMerge.None);
-                                ((Row)tbInfo.Rows[10]).Cells[2].RemoveAllChildren();
+                                tbInfo.Rows[10].Cells[2].RemoveAllChildren();
                                 AddTableCellText(builder, 0, 10, 2, stryyzzdzzlhcs, "", ParagraphAlignment.Center, true, System.Drawing.Color.Black, CellMerge.None);
                                 string strqyxydzzlhcs = GetDzXyfContents(dicData["{电子信用分表}"]);
                                 if (strqyxydzzlhcs == "")
@@ -1457,15 +1457,15 @@ namespace ZBTools
                                     MessageBox.Show("未获取到南京市建筑业企业信用管理档案，请检查PDF文件中的内容是否正确！");
                                     strqyxydzzlhcs = "详见扫描件";
                                 }
-                                ((Row)tbInfo.Rows[11]).Cells[1].RemoveAllChildren();
+                                tbInfo.Rows[11].Cells[1].RemoveAllChildren();
                                 AddTableCellText(builder, 0, 11, 1, strqyxydzzlhcs, "", ParagraphAlignment.Center, true, System.Drawing.Color.Black, CellMerge.None);
-                                ((Row)tbInfo.Rows[13]).Cells[1].RemoveAllChildren();
+                                tbInfo.Rows[13].Cells[1].RemoveAllChildren();
                                 AddTableCellText(builder, 0, 13, 1, dicData["{企业简介}"], "", ParagraphAlignment.Left, false);
-                                ((Row)tbInfo.Rows[9]).Remove();
+                                tbInfo.Rows[9].Remove();
                             }
                             else
                             {
-                                ((Row)tbInfo.Rows[14]).Cells[1].RemoveAllChildren();
+                                tbInfo.Rows[14].Cells[1].RemoveAllChildren();
                                 AddTableCellText(builder, 0, 14, 1, dicData["{企业简介}"], "", ParagraphAlignment.Left, false);
                             }
                             if (stristltyNeed == "1")
@@ -1490,9 +1490,9 @@ namespace ZBTools
                                         string keySuffix = i == 1 ? "" : i.ToString();
                                         if (ifForbidGWArea == "1")
                                         {
-                                            ((Row)tbInfo.Rows[8]).Cells[0].RemoveAllChildren();
+                                            tbInfo.Rows[8].Cells[0].RemoveAllChildren();
                                             AddTableCellText(builder, i, 8, 0, "★营业执照", "", ParagraphAlignment.Center, true, System.Drawing.Color.Black, CellMerge.None);
-                                            ((Row)tbInfo.Rows[8]).Cells[2].RemoveAllChildren();
+                                            tbInfo.Rows[8].Cells[2].RemoveAllChildren();
                                             AddTableCellText(builder, i, 8, 2, dicData["{联合体注册号" + keySuffix + "}"], "", ParagraphAlignment.Center, true, System.Drawing.Color.Black, CellMerge.None);
                                             string stryyzzdzzlhcs = GetDzQyzzContents(dicData["{联合体电子企业资质表" + keySuffix + "}"]);
                                             if (stryyzzdzzlhcs == "")
@@ -1500,9 +1500,9 @@ namespace ZBTools
                                                 MessageBox.Show("未获取到联合体电子企业资质，如您认为从国家及各类政务信息系统获取企业营业执照、资质证书信息有误的，请在‘投标人基本情况表扫描件’处上传相应证照原件扫描件。请检查PDF文件中的内容是否正确！");
                                                 stryyzzdzzlhcs = "详见扫描件";
                                             }
-                                            ((Row)tbInfo.Rows[10]).Cells[0].RemoveAllChildren();
+                                            tbInfo.Rows[10].Cells[0].RemoveAllChildren();
                                             AddTableCellText(builder, i, 10, 0, "★企业资质", "", ParagraphAlignment.Center, true, System.Drawing.Color.Black, CellMerge.None);
-                                            ((Row)tbInfo.Rows[10]).Cells[2].RemoveAllChildren();
+                                            tbInfo.Rows[10].Cells[2].RemoveAllChildren();
                                             AddTableCellText(builder, i, 10, 2, stryyzzdzzlhcs, "", ParagraphAlignment.Center, true, System.Drawing.Color.Black, CellMerge.None);
                                             string strqyxydzzlhcs = GetDzXyfContents(dicData["{联合体电子信用分表" + keySuffix + "}"]);
                                             if (strqyxydzzlhcs == "")
@@ -1510,27 +1510,27 @@ namespace ZBTools
                                                 MessageBox.Show("未获取到南京市建筑业企业信用管理档案，请检查PDF文件中的内容是否正确！");
                                                 strqyxydzzlhcs = "详见扫描件";
                                             }
-                                            ((Row)tbInfo.Rows[11]).Cells[1].RemoveAllChildren();
+                                            tbInfo.Rows[11].Cells[1].RemoveAllChildren();
                                             AddTableCellText(builder, i, 11, 1, strqyxydzzlhcs, "", ParagraphAlignment.Center, true, System.Drawing.Color.Black, CellMerge.None);
-                                            ((Row)tbInfo.Rows[13]).Cells[1].RemoveAllChildren();
+                                            tbInfo.Rows[13].Cells[1].RemoveAllChildren();
                                             AddTableCellText(builder, i, 13, 1, dicData["{联合体企业简介" + keySuffix + "}"], "", ParagraphAlignment.Left, false);
 
-                                            ((Row)tbInfo.Rows[9]).Remove();
+                                            tbInfo.Rows[9].Remove();
                                         }
                                         else
                                         {
-                                            ((Row)tbInfo.Rows[14]).Cells[1].RemoveAllChildren();
+                                            tbInfo.Rows[14].Cells[1].RemoveAllChildren();
                                             AddTableCellText(builder, i, 14, 1, dicData["{联合体企业简介" + keySuffix + "}"], "", ParagraphAlignment.Left, false);
                                         }
                                     }
                                     else
                                     {
                                         //不需要的单位，则删除占位符和表格
-                                        if (((Node)tbInfo).PreviousSibling.NodeType == NodeType.Paragraph)
+                                        if (tbInfo.PreviousSibling.NodeType == NodeType.Paragraph)
                                         {
-                                            ((Node)tbInfo).PreviousSibling.Remove();
+                                            tbInfo.PreviousSibling.Remove();
                                         }
-                                        ((Node)tbInfo).Remove();
+                                        tbInfo.Remove();
                                     }
                                 }
                             }
@@ -2089,7 +2089,7 @@ namespace ZBTools
         {
             // The new row is a cleared clone of the last row, appended at the end. It keeps that
             // row's formatting and merge flags, which is why callers set merge flags explicitly.
-            AddTableRow(table, ((RowCollection)table.Rows).Count - 1);
+            AddTableRow(table, table.Rows.Count - 1);
         }
 
         private static void AddTableRow(Table table, int rowIndex)
@@ -2135,7 +2135,7 @@ namespace ZBTools
             // tableIndex counts every table in the document, nested ones included, because
             // GetChild searches deep.
             Table tb = (Table)builder.Document.GetChild(NodeType.Table, tableIndex, true);
-            ((Row)tb.Rows[rowIndex]).Cells[columnIndex].RemoveAllChildren();
+            tb.Rows[rowIndex].Cells[columnIndex].RemoveAllChildren();
             builder.MoveToCell(tableIndex, rowIndex, columnIndex, 0);
             //设置样式
             builder.Font.Color = System.Drawing.Color.Blue;
@@ -2173,7 +2173,7 @@ namespace ZBTools
             string cellText, string cellUrl, ParagraphAlignment align, bool isBold, System.Drawing.Color fontColor, CellMerge cHorizontalMerge)
         {
             Table tb = (Table)builder.Document.GetChild(NodeType.Table, tableIndex, true);
-            ((Row)tb.Rows[rowIndex]).Cells[columnIndex].RemoveAllChildren();
+            tb.Rows[rowIndex].Cells[columnIndex].RemoveAllChildren();
             builder.MoveToCell(tableIndex, rowIndex, columnIndex, 0);
             //设置样式
             builder.CellFormat.HorizontalMerge = cHorizontalMerge;
@@ -2211,7 +2211,7 @@ namespace ZBTools
             CellMerge cHorizontalMerge, CellMerge cVerticalMerge)
         {
             Table tb = (Table)builder.Document.GetChild(NodeType.Table, tableIndex, true);
-            ((Row)tb.Rows[rowIndex]).Cells[columnIndex].RemoveAllChildren();
+            tb.Rows[rowIndex].Cells[columnIndex].RemoveAllChildren();
             builder.MoveToCell(tableIndex, rowIndex, columnIndex, 0);
             //设置样式
             builder.CellFormat.VerticalMerge = cVerticalMerge;

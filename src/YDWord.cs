@@ -812,9 +812,8 @@ namespace ZBTools
             DocumentBuilder builder = new DocumentBuilder(aDoc);
             ZBBLL bll=new ZBBLL();
 
-            int nIfInclude = (0 == GetBiaoShuValue("是否需要负责人答辩", ArrName, ArrValue).CompareTo("1")) ? 1 : 0;
+            bool bIfInclude = (0 == GetBiaoShuValue("是否需要负责人答辩", ArrName, ArrValue).CompareTo("1"));
 
-            bool bIfInclude = (1 == nIfInclude);
             // When there is no defense item, one fixed template row is removed: index 25, or index
             // 16 when 资格审查方式 is "0". The removal happens before the row count is read, so
             // currentRow already reflects it.
@@ -1397,7 +1396,7 @@ namespace ZBTools
                             //获取Word中的第一个表格
                             Table tb = (Table)aDoc.GetChild(NodeType.Table, 0, true);
                             // The return value is not used.
-                            int zjType = WordTableAddRows(builder, tb, key, dicData[key], 0, 0, dicData, countTBDW);
+                            WordTableAddRows(builder, tb, key, dicData[key], 0, 0, dicData, countTBDW);
 
                             //判断是否是监理机构人员或者业绩资料
                             if (strSrcWord.IndexOf("业绩资料表") > 0 && key == "{业绩资料表}" ||
@@ -1405,7 +1404,7 @@ namespace ZBTools
                             {
                                 // Staff and performance templates also get one detail table per
                                 // selected item, cloned from table 1.
-                                int tbindex = AddNewWordTable(aDoc, builder, 1, key, dicData[key], dicData);
+                                AddNewWordTable(aDoc, builder, 1, key, dicData[key], dicData);
                             }
                             //是否是信誉资料，如果是信誉资料，表格1加行
                             if (strSrcWord.IndexOf("信誉资料表") > 0 && key == "{获奖情况表}")
@@ -1549,7 +1548,6 @@ namespace ZBTools
                     }
                     catch (Exception ex)
                     {
-                        string strerr = ex.ToString();
                         // A failing key shows a message, and the loop goes on with the next key.
                         MessageBox.Show("转换Word出错！" + ex.Message);
 
@@ -2323,7 +2321,6 @@ namespace ZBTools
             // "<br />". JLZigeZS takes its name from ZhengName, all others from ShowZy.
             XmlNodeList nodelist = node.SelectNodes(certElement);
             if (nodelist == null || nodelist.Count == 0) return strResult;
-            String strTemp;
             foreach (XmlNode certNode in nodelist)
             {
                 try
@@ -2344,9 +2341,8 @@ namespace ZBTools
                         strResult += "（" + GetSingleNodeText(certNode, "ZhengNO") + "）";
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                    strTemp = ex.Message;
                 }
             }
             return strResult;

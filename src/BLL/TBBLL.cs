@@ -716,8 +716,8 @@ namespace ZBTools.BLL
                 }
                 if (itemNode != null)
                 {
-                    XmlElement parentNode = (XmlElement)itemNode;
-                    parentNode.SetAttribute("LastTime", System.DateTime.Now.ToString("yyyy年MM月dd日HH:mm:ss"));
+                    XmlElement itemElt = (XmlElement)itemNode;
+                    itemElt.SetAttribute("LastTime", System.DateTime.Now.ToString("yyyy年MM月dd日HH:mm:ss"));
 
                     tbSummaryXml.Save(summaryPath);
                     result = true;
@@ -1409,59 +1409,59 @@ namespace ZBTools.BLL
                 return false;
             bool isSelect = false;
             int findIndex = -1;
-            string qcc = "RowGuid";
+            string keyField = "RowGuid";
             if (itemName == "QyZiZhiList")
-                qcc = "ZiZhiCode";
+                keyField = "ZiZhiCode";
             else if (itemName == "UsccItem" || itemName == "DzxyfItem")
             {
-                qcc = "ROWGUID";
+                keyField = "ROWGUID";
             }
             else if (itemName == "dzQyzzItem")
             {
-                qcc = "ZZZSH";
+                keyField = "ZZZSH";
             }
-            foreach (XmlNode oldJsonNode1 in oldValueNodeList)//查询旧json选择的
+            foreach (XmlNode oldRowNode in oldValueNodeList)//查询旧json选择的
             {
                 findIndex++;
-                if (GetSingleNodeText(node, qcc) == GetSingleNodeText(oldJsonNode1, qcc))//查到相同则取原isSelect、赋值类型值
+                if (GetSingleNodeText(node, keyField) == GetSingleNodeText(oldRowNode, keyField))//查到相同则取原isSelect、赋值类型值
                 {
-                    oldJsonNode = oldJsonNode1;
-                    string tmpNSelect = GetSingleNodeText(oldJsonNode1, "isSelect");
-                    isSelect = tmpNSelect == "true" ? true : false;
+                    oldJsonNode = oldRowNode;
+                    string isSelectText = GetSingleNodeText(oldRowNode, "isSelect");
+                    isSelect = isSelectText == "true" ? true : false;
                     if (isSelect)
                     {
                         oldJsonType.Add("remark");
-                        oldJsonValue.Add(GetSingleNodeText(oldJsonNode1, "remark"));
+                        oldJsonValue.Add(GetSingleNodeText(oldRowNode, "remark"));
                         switch (itemName)
                         {
                             case "QyYejiList":
                                 oldJsonType.Add("TouziGuimo");
-                                oldJsonValue.Add(GetSingleNodeText(oldJsonNode1, "TouziGuimo"));
+                                oldJsonValue.Add(GetSingleNodeText(oldRowNode, "TouziGuimo"));
                                 oldJsonType.Add("xiangmuArea");
-                                oldJsonValue.Add(GetSingleNodeText(oldJsonNode1, "xiangmuArea"));
+                                oldJsonValue.Add(GetSingleNodeText(oldRowNode, "xiangmuArea"));
                                 oldJsonType.Add("fabaorenAddress");
-                                oldJsonValue.Add(GetSingleNodeText(oldJsonNode1, "fabaorenAddress"));
+                                oldJsonValue.Add(GetSingleNodeText(oldRowNode, "fabaorenAddress"));
                                 oldJsonType.Add("fabaorenPhone");
-                                oldJsonValue.Add(GetSingleNodeText(oldJsonNode1, "fabaorenPhone"));
+                                oldJsonValue.Add(GetSingleNodeText(oldRowNode, "fabaorenPhone"));
                                 oldJsonType.Add("KaiJungongDT");
-                                oldJsonValue.Add(GetSingleNodeText(oldJsonNode1, "KaiJungongDT"));
+                                oldJsonValue.Add(GetSingleNodeText(oldRowNode, "KaiJungongDT"));
                                 oldJsonType.Add("MainWork");
-                                oldJsonValue.Add(GetSingleNodeText(oldJsonNode1, "MainWork"));
+                                oldJsonValue.Add(GetSingleNodeText(oldRowNode, "MainWork"));
                                 oldJsonType.Add("xmQA");
-                                oldJsonValue.Add(GetSingleNodeText(oldJsonNode1, "xmQA"));
+                                oldJsonValue.Add(GetSingleNodeText(oldRowNode, "xmQA"));
                                 oldJsonType.Add("XiangmuMiaoshu");
-                                oldJsonValue.Add(GetSingleNodeText(oldJsonNode1, "XiangmuMiaoshu"));
+                                oldJsonValue.Add(GetSingleNodeText(oldRowNode, "XiangmuMiaoshu"));
                                 oldJsonType.Add("XiangmuRemark");
-                                oldJsonValue.Add(GetSingleNodeText(oldJsonNode1, "XiangmuRemark"));
+                                oldJsonValue.Add(GetSingleNodeText(oldRowNode, "XiangmuRemark"));
                                 break;
                             case "ZJListInfo":
                             case "JLListInfo":
                                 oldJsonType.Add("ZJGangwei");
-                                oldJsonValue.Add(GetSingleNodeText(oldJsonNode1, "ZJGangwei"));
+                                oldJsonValue.Add(GetSingleNodeText(oldRowNode, "ZJGangwei"));
                                 oldJsonType.Add("ZhuceZhuanye");
-                                oldJsonValue.Add(GetSingleNodeText(oldJsonNode1, "ZhuceZhuanye"));
+                                oldJsonValue.Add(GetSingleNodeText(oldRowNode, "ZhuceZhuanye"));
                                 oldJsonType.Add("selIndex");
-                                oldJsonValue.Add(GetSingleNodeText(oldJsonNode1, "selIndex"));
+                                oldJsonValue.Add(GetSingleNodeText(oldRowNode, "selIndex"));
                                 break;
 
                             default:
@@ -1492,8 +1492,8 @@ namespace ZBTools.BLL
             bool rtn = false;
             if (GetSingleNodeText(node, "RowGuid") == GetSingleNodeText(oldJsonNode, "RowGuid"))
             {
-                string tmpNSelect = GetSingleNodeText(oldJsonNode, "isZongjian");
-                rtn = tmpNSelect == "true" ? true : false;
+                string isZongjianText = GetSingleNodeText(oldJsonNode, "isZongjian");
+                rtn = isZongjianText == "true" ? true : false;
             }
             return rtn;
         }
@@ -1529,8 +1529,8 @@ namespace ZBTools.BLL
                     GetSingleNodeText(zsNode, "FaZhengDate") == GetSingleNodeText(oldZhengNode, "FaZhengDate"))
                 {
                     //查到相同则取原isSelect、赋值类型值
-                    string tmpNSelect = GetSingleNodeText(oldZhengNode, "isSelect");
-                    rtn = tmpNSelect == "true" ? true : false;
+                    string isSelectText = GetSingleNodeText(oldZhengNode, "isSelect");
+                    rtn = isSelectText == "true" ? true : false;
 
                     break;
                 }
@@ -1551,59 +1551,59 @@ namespace ZBTools.BLL
             XmlNodeList attachNodes = node.SelectNodes(attachName);
             if (attachNodes == null || attachNodes.Count == 0)
                 return "";
-            List<string> typeSum = new List<string>();
-            List<string> rowSum = new List<string>();
-            string colin;
+            List<string> typePrefixes = new List<string>();
+            List<string> rowIdsByPrefix = new List<string>();
+            string typePrefix;
             foreach (string type in types)
             {
-                colin = type.Substring(0, 2);
-                if (!typeSum.Contains(colin))
+                typePrefix = type.Substring(0, 2);
+                if (!typePrefixes.Contains(typePrefix))
                 {
-                    typeSum.Add(colin);
-                    rowSum.Add("");
+                    typePrefixes.Add(typePrefix);
+                    rowIdsByPrefix.Add("");
                 }
             }
 
             #region "分类汇总行号"
             //获取grid所有行的type
-            string type2;
+            string fileType;
             string rowId;
             foreach (XmlNode attachNode in attachNodes)
             {
-                type2 = attachNode.SelectSingleNode("JSGC_FileType").InnerText;
+                fileType = attachNode.SelectSingleNode("JSGC_FileType").InnerText;
                 rowId = attachNode.SelectSingleNode("Row_ID").InnerText;
-                if (Array.IndexOf<string>(types, type2) < 0)
+                if (Array.IndexOf<string>(types, fileType) < 0)
                 {
-                    colin = type2.Substring(0, 2);
-                    if (typeSum.IndexOf(colin) < 0)
+                    typePrefix = fileType.Substring(0, 2);
+                    if (typePrefixes.IndexOf(typePrefix) < 0)
                     {
-                        typeSum.Add(colin);
-                        rowSum.Add("");
+                        typePrefixes.Add(typePrefix);
+                        rowIdsByPrefix.Add("");
                     }
                 }
 
                 //汇总行号
-                string key = type2.Substring(0, 2);
-                int index = typeSum.IndexOf(key);
-                if (rowSum[index] != "")
+                string key = fileType.Substring(0, 2);
+                int index = typePrefixes.IndexOf(key);
+                if (rowIdsByPrefix[index] != "")
                 {
-                    rowSum[index] += ",";
+                    rowIdsByPrefix[index] += ",";
                 }
-                rowSum[index] += rowId;
+                rowIdsByPrefix[index] += rowId;
             }
             #endregion
 
             //组合URL
             string links = "";
-            for (int i = 0; i < typeSum.Count; i++)
+            for (int i = 0; i < typePrefixes.Count; i++)
             {
-                if (rowSum[i] == "")
+                if (rowIdsByPrefix[i] == "")
                     continue;
                 if (links != "")
                 {
                     links += "&";
                 }
-                links += typeSum[i] + "=" + rowSum[i];
+                links += typePrefixes[i] + "=" + rowIdsByPrefix[i];
             }
 
             string showZiliaoPath = "";
@@ -1649,9 +1649,9 @@ namespace ZBTools.BLL
 
             AddBiaoshuElement(pXmlDoc, rootElt, arrName, arrValue, model, jldgFiles, handle, axPDF);
 
-            AetTBInfoElement(pXmlDoc, rootElt, arrName, arrValue);
+            AddTBInfoElement(pXmlDoc, rootElt, arrName, arrValue);
 
-            AetTBExtInfoElement(pXmlDoc, rootElt, arrName, arrValue);
+            AddTBExtInfoElement(pXmlDoc, rootElt, arrName, arrValue);
 
             string fileName = model.TempDir + "\\TB.xml";
             if (File.Exists(fileName))
@@ -1691,7 +1691,7 @@ namespace ZBTools.BLL
             string machinekey = CommonBLL.getMachineKey();
 
             string jia = CommonBLL.GetValue(arrName, arrValue, "小写人民币");
-            string isnew = CommonBLL.GetValue(arrName, arrValue, "大纲文件是否采用横向打分");
+            string isJLDGHXDF = CommonBLL.GetValue(arrName, arrValue, "大纲文件是否采用横向打分");
             string tbrIsLht = CommonBLL.GetValue(arrName, arrValue, "投标人是否联合体");
             string tbdwCount = CommonBLL.GetValue(arrName, arrValue, "投标单位个数");
             if (tbdwCount == "")
@@ -1706,21 +1706,21 @@ namespace ZBTools.BLL
                 }
             }
             int zbCount = Convert.ToInt32(tbdwCount);
-            string strDf = CommonBLL.GetValue(arrName, arrValue, "是否信用承诺");
+            string sfXycn = CommonBLL.GetValue(arrName, arrValue, "是否信用承诺");
 
             XmlElement biaoshuElement = pDoc.CreateElement("", "BiaoShu", "");
             biaoshuElement.SetAttribute("CreatBiaoShuDate", gjdate);
             biaoshuElement.SetAttribute("EndBiaoShuDate", System.DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss"));
             biaoshuElement.SetAttribute("DogNum", machinekey);
 
-            string ss = jia + machinekey + gjdate;
-            biaoshuElement.SetAttribute("JiaoYanNumber", CommonBLL.StringMD5Value(ss));
+            string jiaoYanSource = jia + machinekey + gjdate;
+            biaoshuElement.SetAttribute("JiaoYanNumber", CommonBLL.StringMD5Value(jiaoYanSource));
             biaoshuElement.SetAttribute("CreateGuid", CommonBLL.GetValue(arrName, arrValue, "工程Guid"));
 
             getTBNetFileInfoElement(pDoc, biaoshuElement, arrName, arrValue);
 
             getTBFilesInfoElement(pDoc, biaoshuElement,
-                model, tbrIsLht, isnew, handle, axPDF, strDf);
+                model, tbrIsLht, isJLDGHXDF, handle, axPDF, sfXycn);
 
             jldgFiles = new string[] { "全过程工程咨询服务实施方案" + "\f" + "BiaoShu\\全过程工程咨询服务实施方案.pdf" };
             getTBFilesTechElement(pDoc, biaoshuElement, model, jldgFiles, handle, axPDF);
@@ -1865,18 +1865,18 @@ namespace ZBTools.BLL
                     }
                 }
 
-                XmlElement tbFilesTech = pDoc.CreateElement("", "TBFiles", "");
-                tbFilesTech.SetAttribute("Xh", xhList[i]);
-                tbFilesTech.SetAttribute("FileName", fileNameList[i]);
-                tbFilesTech.SetAttribute("TenderName", filename);
-                tbFilesTech.SetAttribute("TBFileLx", typeList[i]);
-                tbFilesTech.SetAttribute("FileType", "1");
-                tbFilesTech.SetAttribute("FileCatalog", "1" + "." + typeList[i]);
-                tbFilesTech.SetAttribute("FileSignature", UsbKeyBLL.GetFileSignature(strPdfPath, Sc, cert));
-                tbFilesTech.SetAttribute("PbSignatureKey", cert);
-                tbFilesTech.SetAttribute("Ehash", CommonBLL.GetFileSHA1Hash(strPdfPath));
+                XmlElement tbFilesElt = pDoc.CreateElement("", "TBFiles", "");
+                tbFilesElt.SetAttribute("Xh", xhList[i]);
+                tbFilesElt.SetAttribute("FileName", fileNameList[i]);
+                tbFilesElt.SetAttribute("TenderName", filename);
+                tbFilesElt.SetAttribute("TBFileLx", typeList[i]);
+                tbFilesElt.SetAttribute("FileType", "1");
+                tbFilesElt.SetAttribute("FileCatalog", "1" + "." + typeList[i]);
+                tbFilesElt.SetAttribute("FileSignature", UsbKeyBLL.GetFileSignature(strPdfPath, Sc, cert));
+                tbFilesElt.SetAttribute("PbSignatureKey", cert);
+                tbFilesElt.SetAttribute("Ehash", CommonBLL.GetFileSHA1Hash(strPdfPath));
 
-                parentElement.AppendChild(tbFilesTech);
+                parentElement.AppendChild(tbFilesElt);
             }
             #endregion
         }
@@ -1966,17 +1966,17 @@ namespace ZBTools.BLL
 
             string isSelect;
             XmlElement yjElt;
-            foreach (XmlNode tmpnode in rowNodeList)
+            foreach (XmlNode rowNode in rowNodeList)
             {
-                isSelect = GetSingleNodeText(tmpnode, "isSelect");
+                isSelect = GetSingleNodeText(rowNode, "isSelect");
                 if (isSelect != "true")
                     continue;
                 yjElt = pDoc.CreateElement("", "YJQK", "");
-                yjElt.SetAttribute("YeJiGuid", GetSingleNodeText(tmpnode, "RowGuid"));
-                yjElt.SetAttribute("XMMC", GetSingleNodeText(tmpnode, "BiaoDuanName"));
-                yjElt.SetAttribute("PMName", GetSingleNodeText(tmpnode, "PName"));
+                yjElt.SetAttribute("YeJiGuid", GetSingleNodeText(rowNode, "RowGuid"));
+                yjElt.SetAttribute("XMMC", GetSingleNodeText(rowNode, "BiaoDuanName"));
+                yjElt.SetAttribute("PMName", GetSingleNodeText(rowNode, "PName"));
 
-                getYJQKAttach(pDoc, yjElt, tmpnode.SelectNodes("QyYeJiAttach"));
+                getYJQKAttach(pDoc, yjElt, rowNode.SelectNodes("QyYeJiAttach"));
 
                 parentElement.AppendChild(yjElt);
             }
@@ -2008,7 +2008,7 @@ namespace ZBTools.BLL
         /// 添加投标基本信息
         /// </summary>
         /// <param name="parentElement"></param>
-        public void AetTBInfoElement(XmlDocument pDoc, XmlElement parentElement, ArrayList arrName, ArrayList arrValue)
+        public void AddTBInfoElement(XmlDocument pDoc, XmlElement parentElement, ArrayList arrName, ArrayList arrValue)
         {
             XmlElement element;
             element = pDoc.CreateElement("", "TBInfo", "");
@@ -2089,7 +2089,7 @@ namespace ZBTools.BLL
         /// 添加投标扩展信息
         /// </summary>
         /// <param name="parentElement"></param>
-        public void AetTBExtInfoElement(XmlDocument pDoc, XmlElement parentElement, ArrayList arrName, ArrayList arrValue)
+        public void AddTBExtInfoElement(XmlDocument pDoc, XmlElement parentElement, ArrayList arrName, ArrayList arrValue)
         {
             XmlElement extInfoElt = pDoc.CreateElement("", "TBExtInfo", "");
             XmlElement tbInfoElt = pDoc.CreateElement("", "TBExtInfoMX", "");
@@ -2129,9 +2129,9 @@ namespace ZBTools.BLL
             System.GC.Collect();
             string strError = "";
 
-            bool blrt = generateTBXML(arrName, arrValue, model, jldgFiles, handle, axPDF);
+            bool xmlGenerated = generateTBXML(arrName, arrValue, model, jldgFiles, handle, axPDF);
 
-            if (!blrt)
+            if (!xmlGenerated)
             {
                 strError = "生成投标文件失败！";
             }
@@ -2140,12 +2140,12 @@ namespace ZBTools.BLL
                 XSDValidate validate = new XSDValidate();
                 validate.xmlURL = Path.Combine(model.TempDir, "TB.xml");
                 validate.xsdURL = FileBLL.GetTBXsdPath();
-                ArrayList al = validate.ECSValueValidation();
-                if (al != null)
+                ArrayList validationErrors = validate.ECSValueValidation();
+                if (validationErrors != null)
                 {
-                    for (int i = 0; i < al.Count; i++)
+                    for (int i = 0; i < validationErrors.Count; i++)
                     {
-                        string tmpErr = al[i].ToString();
+                        string tmpErr = validationErrors[i].ToString();
                         if (tmpErr == "元素 “BiaoShu” 的子元素 “CheckContent” 无效。应为可能元素的列表: “TBNetFileInfo”。")
                         {
                             continue;
@@ -2160,7 +2160,7 @@ namespace ZBTools.BLL
                         }
                         if (!string.IsNullOrEmpty(strError))
                             strError += Environment.NewLine;
-                        strError += al[i].ToString();
+                        strError += validationErrors[i].ToString();
                     }
                 }
             }
@@ -2291,8 +2291,8 @@ namespace ZBTools.BLL
                 return false;
 
             //拼接投标文件路径
-            string convertExtend = "QGCNTF";
-            string strProjectSavePath = model.ProjectDir + "\\" + CommonBLL.GetValue(arrName, arrValue, "标段名称") + "." + convertExtend;
+            string tbFileExt = "QGCNTF";
+            string strProjectSavePath = model.ProjectDir + "\\" + CommonBLL.GetValue(arrName, arrValue, "标段名称") + "." + tbFileExt;
             strProjectSavePath = Path.Combine(model.ProjectDir, Path.GetFileName(strProjectSavePath));
             if (File.Exists(strProjectSavePath))
                 File.Delete(strProjectSavePath);
@@ -2304,8 +2304,8 @@ namespace ZBTools.BLL
             WriteXmlData(writer, "UseZBFileGuid", CommonBLL.GetValue(arrName, arrValue, "招标Guid"));
 
             string createDate = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-            string randomJyz = CommonBLL.GetValue(arrName, arrValue, "小写人民币") + strMachineKey + createDate;
-            string strJyms = CommonBLL.StringMD5Value(randomJyz);
+            string jyzSource = CommonBLL.GetValue(arrName, arrValue, "小写人民币") + strMachineKey + createDate;
+            string strJyms = CommonBLL.StringMD5Value(jyzSource);
             WriteXmlData(writer, "FileGLGuid", strJyms);
             WriteXmlData(writer, "UserIdentifier", UsbKeyBLL.GetSelCertOperNo());
             WriteXmlData(writer, "IsRecordDisk", "1");
@@ -2352,7 +2352,7 @@ namespace ZBTools.BLL
                 {
                     throw new Exception("加密后的投标文件不能超过200M，请检查！");
                 }
-                string dtbPath = strProjectSavePath.Substring(0, strProjectSavePath.LastIndexOf("." + convertExtend)) + ".QGCNNTF";
+                string dtbPath = strProjectSavePath.Substring(0, strProjectSavePath.LastIndexOf("." + tbFileExt)) + ".QGCNNTF";
                 if (File.Exists(dtbPath)) File.Delete(dtbPath);
                 File.Copy(strDTBZZip, dtbPath);
                 if (File.Exists(strDTBZZip))
@@ -2373,7 +2373,7 @@ namespace ZBTools.BLL
         /// <param name="m_strMachineKey"></param>
         /// <param name="strNTFSavePath"></param>
         /// <param name="strUJNTFName"></param>
-        /// <param name="Sc"></param>
+        /// <param name="signSc"></param>
         /// <param name="cert"></param>
         /// <param name="enCryptSc"></param>
         /// <param name="ntfEHash"></param>
@@ -2381,7 +2381,7 @@ namespace ZBTools.BLL
         /// <param name="strTBFileGuid"></param>
         /// <returns></returns>
         private bool generateTBBZWJ(ArrayList arrName, ArrayList arrValue, ProjectModel model, string strPswd,
-            string m_strMachineKey, string strNTFSavePath, string strUJNTFName, CryptoAgent Sc, string cert,
+            string m_strMachineKey, string strNTFSavePath, string strUJNTFName, CryptoAgent signSc, string cert,
             CryptoAgent enCryptSc, string ntfEHash, Int64 handle, string strTBFileGuid)
         {
             System.GC.Collect();
@@ -2402,15 +2402,15 @@ namespace ZBTools.BLL
             WriteXmlData(writer, "UseZBFileGuid", CommonBLL.GetValue(arrName, arrValue, "招标Guid"));
             WriteXmlData(writer, "TBFileGuid", strTBFileGuid);
 
-            string ePswd = RSAEncryptByEpointCa(tempNTFName, strPswd);
+            string encFilePath = RSAEncryptByEpointCa(tempNTFName, strPswd);
             //写入加密后的待结果文件Hash值
-            string ehash = CommonBLL.WriteTbbzEstring(writer, ePswd, enCryptSc);
+            string ehash = CommonBLL.WriteTbbzEstring(writer, encFilePath, enCryptSc);
 
-            string filehash11, ehash11;
-            filehash11 = UsbKeyBLL.GetFileSignature(tempNTFName, Sc, cert);
-            WriteXmlData(writer, "TBFileDigitalSignal", filehash11);
-            ehash11 = enCryptSc.CalculateDataHash(filehash11);
-            WriteXmlData(writer, "ETBFileDigitalSignalHash", ehash11);
+            string fileSignature, fileSignatureHash;
+            fileSignature = UsbKeyBLL.GetFileSignature(tempNTFName, signSc, cert);
+            WriteXmlData(writer, "TBFileDigitalSignal", fileSignature);
+            fileSignatureHash = enCryptSc.CalculateDataHash(fileSignature);
+            WriteXmlData(writer, "ETBFileDigitalSignalHash", fileSignatureHash);
 
             WriteXmlData(writer, "CreateData", System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
             WriteXmlData(writer, "MachineKey", m_strMachineKey);
@@ -2521,28 +2521,28 @@ namespace ZBTools.BLL
             {
                 File.Delete(dtbzzFilePath);
             }
-            string tempXmlPath = projectDir + "\\DecryptedTB.zip";
-            if (File.Exists(tempXmlPath))
+            string decryptedZipPath = projectDir + "\\DecryptedTB.zip";
+            if (File.Exists(decryptedZipPath))
             {
-                File.Delete(tempXmlPath);
+                File.Delete(decryptedZipPath);
             }
 
-            string result = enCryptSc.SymEncryptFile(filePath, fileHash, "3DES", dtbzzFilePath, tempXmlPath);
+            string result = enCryptSc.SymEncryptFile(filePath, fileHash, "3DES", dtbzzFilePath, decryptedZipPath);
             string[] arrResult = result.Split('|');
             if (arrResult.Length != 4)
             {
                 throw new Exception("一次加密文件失败，请重新加密！");
             }
 
-            bool flag1 = enCryptSc.CalculateDataHash(arrResult[0]) == arrResult[1];
-            bool flag2 = enCryptSc.CalculateFileHash(dtbzzFilePath) == arrResult[2];
-            bool flag3 = enCryptSc.CalculateFileHash(tempXmlPath) == arrResult[3] && fileHash == arrResult[3];
-            if (!flag1 || !flag2 || !flag3)
+            bool keyHashOk = enCryptSc.CalculateDataHash(arrResult[0]) == arrResult[1];
+            bool encFileHashOk = enCryptSc.CalculateFileHash(dtbzzFilePath) == arrResult[2];
+            bool decFileHashOk = enCryptSc.CalculateFileHash(decryptedZipPath) == arrResult[3] && fileHash == arrResult[3];
+            if (!keyHashOk || !encFileHashOk || !decFileHashOk)
             {
                 throw new Exception("加密文件Hash验证失败，请重新加密！");
             }
 
-            File.Delete(tempXmlPath);
+            File.Delete(decryptedZipPath);
             strDE = result;
 
 
@@ -2562,8 +2562,8 @@ namespace ZBTools.BLL
         {
             System.GC.Collect();
             CryptoAgent enCryptSc = UsbKeyBLL.GetEnCryptSC(handle);
-            string tmpKey = XmlTools.XmlHelper.GetValueByXmlTextReader(filePath, "TBREncryptPublicKey");
-            if (UsbKeyBLL.GetEnCryptCertContent(enCryptSc) != tmpKey)
+            string tbEncryptPublicKey = XmlTools.XmlHelper.GetValueByXmlTextReader(filePath, "TBREncryptPublicKey");
+            if (UsbKeyBLL.GetEnCryptCertContent(enCryptSc) != tbEncryptPublicKey)
             {
                 MessageBox.Show("校验投标人加密公钥失败！");
                 return false;
@@ -2650,11 +2650,11 @@ namespace ZBTools.BLL
                 {
                     if (Reader.Depth == 1 && Reader.NodeType == XmlNodeType.Element && Reader.Name == "Cryptograph")
                     {
-                        byte[] ms = new byte[BufferSize];
+                        byte[] buffer = new byte[BufferSize];
                         int read = 0;
-                        while ((read = Reader.ReadBase64(ms, 0, BufferSize)) > 0)
+                        while ((read = Reader.ReadBase64(buffer, 0, BufferSize)) > 0)
                         {
-                            encStream.Write(ms, 0, read);
+                            encStream.Write(buffer, 0, read);
                             if (!(Reader.Name == "Cryptograph"))
                                 break;
                         }
@@ -2847,19 +2847,19 @@ namespace ZBTools.BLL
             #region 解压ZBContent
             string zbContent = GetSingleNodeText(root, "ZBFileContent");
             Int32 zbLength = zbContent.Length;
-            Int32 cStep = 10485760;
-            Int32 fNum = zbLength / cStep;
-            if (zbLength % cStep != 0)
+            Int32 chunkSize = 10485760;
+            Int32 chunkCount = zbLength / chunkSize;
+            if (zbLength % chunkSize != 0)
             {
-                fNum++;
+                chunkCount++;
             }
 
-            for (Int32 i = 0; i < fNum; i++)
+            for (Int32 i = 0; i < chunkCount; i++)
             {
                 System.GC.Collect();
-                Int32 cCount = i * cStep;
-                byte[] decodeBuff = (i == fNum - 1) ? System.Convert.FromBase64String(zbContent.Substring(cCount)) :
-                    System.Convert.FromBase64String(zbContent.Substring(cCount, cStep));
+                Int32 offset = i * chunkSize;
+                byte[] decodeBuff = (i == chunkCount - 1) ? System.Convert.FromBase64String(zbContent.Substring(offset)) :
+                    System.Convert.FromBase64String(zbContent.Substring(offset, chunkSize));
                 fileStream.Write(decodeBuff, 0, decodeBuff.Length);
             }
             #endregion
@@ -2913,15 +2913,15 @@ namespace ZBTools.BLL
             nameArr.Add("最高投标限价");
             valueArr.Add(zbRoot.SelectSingleNode("BiaoShu/ZBInfo/ZBInfoMx[@BookMarkName='最高投标限价']").Attributes["MarkValue"].Value);
 
-            string isnew = zbRoot.SelectSingleNode("BiaoShu/ZBInfo/ZBInfoMx[@BookMarkName='大纲文件是否采用横向打分']") == null ? "" : zbRoot.SelectSingleNode("BiaoShu/ZBInfo/ZBInfoMx[@BookMarkName='大纲文件是否采用横向打分']").Attributes["MarkValue"].Value;
+            string isJLDGHXDF = zbRoot.SelectSingleNode("BiaoShu/ZBInfo/ZBInfoMx[@BookMarkName='大纲文件是否采用横向打分']") == null ? "" : zbRoot.SelectSingleNode("BiaoShu/ZBInfo/ZBInfoMx[@BookMarkName='大纲文件是否采用横向打分']").Attributes["MarkValue"].Value;
             nameArr.Add("大纲文件是否采用横向打分");
-            valueArr.Add(isnew);
+            valueArr.Add(isJLDGHXDF);
 
-            string value = "";
+            string servicePeriod = "";
             if (zbRoot.SelectSingleNode("BiaoShu/ZBInfo/ZBInfoMx[@BookMarkName='服务期']") != null)
-                value = zbRoot.SelectSingleNode("BiaoShu/ZBInfo/ZBInfoMx[@BookMarkName='服务期']").Attributes["MarkValue"].Value;
+                servicePeriod = zbRoot.SelectSingleNode("BiaoShu/ZBInfo/ZBInfoMx[@BookMarkName='服务期']").Attributes["MarkValue"].Value;
             nameArr.Add("招标全过程工程咨询服务期");
-            valueArr.Add(value);
+            valueArr.Add(servicePeriod);
 
             string tbValidDay = "0";
             if (zbRoot.SelectSingleNode("BiaoShu/ZBInfo/ZBInfoMx[@BookMarkName='投标有效期']") != null)
@@ -2953,7 +2953,7 @@ namespace ZBTools.BLL
             nameArr.Add("是否零提供");
             valueArr.Add(isZeroTB);
 
-            if (isnew == "0")//新版
+            if (isJLDGHXDF == "0")//新版
             {
                 jldgCTLGArr.Add("全过程工程咨询服务实施方案");
             }
@@ -2990,8 +2990,8 @@ namespace ZBTools.BLL
 
                 jjbDoc.AppendChild(jjbElement);
 
-                string tbFilePath = Path.Combine(tempDir, "QDFile\\zb.enzf");
-                jjbDoc.Save(tbFilePath);
+                string jjbFilePath = Path.Combine(tempDir, "QDFile\\zb.enzf");
+                jjbDoc.Save(jjbFilePath);
             }
         }
         public bool IsZBHasJJBFile(ProjectModel model)
@@ -3040,14 +3040,14 @@ namespace ZBTools.BLL
 
             //先读取出项目名称、标段编号、标段名称、招标人名称、招标代理
             string[] displayNames = { "项目名称", "标段编号", "标段名称", "招标人名称", "招标代理" };
-            string[] typeNames = { "XiangMuMC", "BiaoDuanBM", "BiaoDuanMC", "JianSheDW", "ZhaoBiaoDL" };
-            for (int i = 0; i < typeNames.Length; i++)
+            string[] attrNames = { "XiangMuMC", "BiaoDuanBM", "BiaoDuanMC", "JianSheDW", "ZhaoBiaoDL" };
+            for (int i = 0; i < attrNames.Length; i++)
             {
-                if (root.Attributes[typeNames[i]] != null)
+                if (root.Attributes[attrNames[i]] != null)
                 {
                     DataRow dr = dt.NewRow();
                     dr["Name"] = displayNames[i];
-                    dr["Value"] = root.Attributes[typeNames[i]].Value;
+                    dr["Value"] = root.Attributes[attrNames[i]].Value;
                     dt.Rows.Add(dr);
                 }
             }
@@ -3125,15 +3125,15 @@ namespace ZBTools.BLL
         private string getBzjType(string strType)
         {
             List<string> rtnList = new List<string>(8);
-            int bitType = Convert.ToInt32(strType);
-            string nt;
-            string tmpStr = Convert.ToString(bitType, 2);
+            int bzjMask = Convert.ToInt32(strType);
+            string lastBit;
+            string bzjBits = Convert.ToString(bzjMask, 2);
             int pos = -1;
-            while (tmpStr != "")
+            while (bzjBits != "")
             {
                 pos++;
-                nt = tmpStr.Substring(tmpStr.Length - 1, 1);
-                if (nt == "1")
+                lastBit = bzjBits.Substring(bzjBits.Length - 1, 1);
+                if (lastBit == "1")
                 {
                     switch (pos)
                     {
@@ -3174,7 +3174,7 @@ namespace ZBTools.BLL
                             break;
                     }
                 }
-                tmpStr = tmpStr.Substring(0, tmpStr.Length - 1);
+                bzjBits = bzjBits.Substring(0, bzjBits.Length - 1);
             }
 
             return string.Join(",", rtnList.ToArray());
@@ -3199,14 +3199,14 @@ namespace ZBTools.BLL
             {
                 Directory.CreateDirectory(path);
             }
-            string zbPath = path + "\\" + Path.GetFileName(strDyFilePath);
-            if (File.Exists(zbPath))
-                File.Delete(zbPath);
-            File.Copy(strDyFilePath, zbPath);
+            string dyPath = path + "\\" + Path.GetFileName(strDyFilePath);
+            if (File.Exists(dyPath))
+                File.Delete(dyPath);
+            File.Copy(strDyFilePath, dyPath);
 
             XmlDocument pDoc = new XmlDocument();
             pDoc.XmlResolver = null;
-            pDoc.Load(zbPath);//读取XML格式的标书
+            pDoc.Load(dyPath);//读取XML格式的标书
             XmlNode root = pDoc.DocumentElement;
 
             string tempBdbh = bdbh;//从招标文件中获取
@@ -3282,28 +3282,28 @@ namespace ZBTools.BLL
             nameArr.Add("标段名称");
             valueArr.Add(biaoDuanName);
 
-            string zbfilePath = path + "\\dyfile.zip";
-            if (File.Exists(zbfilePath))
-                File.Delete(zbfilePath);
+            string dyZipPath = path + "\\dyfile.zip";
+            if (File.Exists(dyZipPath))
+                File.Delete(dyZipPath);
 
-            FileStream fileStream = new FileStream(zbfilePath, FileMode.CreateNew);
+            FileStream fileStream = new FileStream(dyZipPath, FileMode.CreateNew);
 
-            #region 解压ZBContent
-            string zbContent = GetSingleNodeText(root, "DYFileContent");
-            Int32 zbLength = zbContent.Length;
-            Int32 cStep = 10485760;
-            Int32 fNum = zbLength / cStep;
-            if (zbLength % cStep != 0)
+            #region 解压DYContent
+            string dyContent = GetSingleNodeText(root, "DYFileContent");
+            Int32 zbLength = dyContent.Length;
+            Int32 chunkSize = 10485760;
+            Int32 chunkCount = zbLength / chunkSize;
+            if (zbLength % chunkSize != 0)
             {
-                fNum++;
+                chunkCount++;
             }
 
-            for (Int32 i = 0; i < fNum; i++)
+            for (Int32 i = 0; i < chunkCount; i++)
             {
                 System.GC.Collect();
-                Int32 cCount = i * cStep;
-                byte[] decodeBuff = (i == fNum - 1) ? System.Convert.FromBase64String(zbContent.Substring(cCount)) :
-                    System.Convert.FromBase64String(zbContent.Substring(cCount, cStep));
+                Int32 offset = i * chunkSize;
+                byte[] decodeBuff = (i == chunkCount - 1) ? System.Convert.FromBase64String(dyContent.Substring(offset)) :
+                    System.Convert.FromBase64String(dyContent.Substring(offset, chunkSize));
                 fileStream.Write(decodeBuff, 0, decodeBuff.Length);
             }
             #endregion
@@ -3311,9 +3311,9 @@ namespace ZBTools.BLL
             fileStream.Flush();
             fileStream.Close();
 
-            if (!CommonBLL.unZipFileBy7Z(zbfilePath, path))
+            if (!CommonBLL.unZipFileBy7Z(dyZipPath, path))
                 return false;
-            File.Delete(zbfilePath);
+            File.Delete(dyZipPath);
 
             //读取pxml文件中的投标信息
             XmlDocument jsonZBDoc = new XmlDocument();
@@ -3333,14 +3333,14 @@ namespace ZBTools.BLL
             {
                 Directory.CreateDirectory(path);
             }
-            string zbPath = path + "\\" + Path.GetFileName(strDyFilePath);
-            if (File.Exists(zbPath))
-                File.Delete(zbPath);
-            File.Copy(strDyFilePath, zbPath);
+            string dyPath = path + "\\" + Path.GetFileName(strDyFilePath);
+            if (File.Exists(dyPath))
+                File.Delete(dyPath);
+            File.Copy(strDyFilePath, dyPath);
 
             XmlDocument pDoc = new XmlDocument();
             pDoc.XmlResolver = null;
-            pDoc.Load(zbPath);//读取XML格式的标书
+            pDoc.Load(dyPath);//读取XML格式的标书
             XmlNode root = pDoc.DocumentElement;
             string bdmc = CommonBLL.GetValue(nameArr, valueArr, "标段名称");
             string bdbh = CommonBLL.GetValue(nameArr, valueArr, "标段编号");
@@ -3419,28 +3419,28 @@ namespace ZBTools.BLL
             nameArr.Add("标段名称");
             valueArr.Add(biaoDuanName);
 
-            string zbfilePath = path + "\\dyfile.zip";
-            if (File.Exists(zbfilePath))
-                File.Delete(zbfilePath);
+            string dyZipPath = path + "\\dyfile.zip";
+            if (File.Exists(dyZipPath))
+                File.Delete(dyZipPath);
 
-            FileStream fileStream = new FileStream(zbfilePath, FileMode.CreateNew);
+            FileStream fileStream = new FileStream(dyZipPath, FileMode.CreateNew);
 
-            #region 解压ZBContent
-            string zbContent = GetSingleNodeText(root, "DYFileContent");
-            Int32 zbLength = zbContent.Length;
-            Int32 cStep = 10485760;
-            Int32 fNum = zbLength / cStep;
-            if (zbLength % cStep != 0)
+            #region 解压DYContent
+            string dyContent = GetSingleNodeText(root, "DYFileContent");
+            Int32 zbLength = dyContent.Length;
+            Int32 chunkSize = 10485760;
+            Int32 chunkCount = zbLength / chunkSize;
+            if (zbLength % chunkSize != 0)
             {
-                fNum++;
+                chunkCount++;
             }
 
-            for (Int32 i = 0; i < fNum; i++)
+            for (Int32 i = 0; i < chunkCount; i++)
             {
                 System.GC.Collect();
-                Int32 cCount = i * cStep;
-                byte[] decodeBuff = (i == fNum - 1) ? System.Convert.FromBase64String(zbContent.Substring(cCount)) :
-                    System.Convert.FromBase64String(zbContent.Substring(cCount, cStep));
+                Int32 offset = i * chunkSize;
+                byte[] decodeBuff = (i == chunkCount - 1) ? System.Convert.FromBase64String(dyContent.Substring(offset)) :
+                    System.Convert.FromBase64String(dyContent.Substring(offset, chunkSize));
                 fileStream.Write(decodeBuff, 0, decodeBuff.Length);
             }
             #endregion
@@ -3448,9 +3448,9 @@ namespace ZBTools.BLL
             fileStream.Flush();
             fileStream.Close();
 
-            if (!CommonBLL.unZipFileBy7Z(zbfilePath, path))
+            if (!CommonBLL.unZipFileBy7Z(dyZipPath, path))
                 return false;
-            File.Delete(zbfilePath);
+            File.Delete(dyZipPath);
 
             //读取pxml文件中的投标信息
             XmlDocument jsonZBDoc = new XmlDocument();
@@ -3572,10 +3572,10 @@ namespace ZBTools.BLL
             if (forZero == "1")
             {
                 String json = CommonBLL.GetValue(arrNameTotal, arrValueTotal, "电子营业执照表");
-                bool yyzzOk = false;
+                bool hasMissingQyInfo = false;
                 if (!IsJsonSelected(json))
                 {
-                    yyzzOk = true;
+                    hasMissingQyInfo = true;
                     ArrName.Add("营业执照");
                     ArrUrl.Add("电子营业执照.html");
                     ArrError.Add("1");
@@ -3586,7 +3586,7 @@ namespace ZBTools.BLL
                 json = CommonBLL.GetValue(arrNameTotal, arrValueTotal, "电子企业资质表");
                 if (!IsJsonSelected(json))
                 {
-                    yyzzOk = true;
+                    hasMissingQyInfo = true;
                     ArrName.Add("企业资质");
                     ArrUrl.Add("电子企业资质.html");
                     ArrError.Add("1");
@@ -3598,7 +3598,7 @@ namespace ZBTools.BLL
                     string selectDzQyzz = YDWord.GetDzQyzzContentsToTBXml(json);
                     if (selectDzQyzz == "")
                     {
-                        yyzzOk = true;
+                        hasMissingQyInfo = true;
                         ArrName.Add("企业资质");
                         ArrUrl.Add("电子企业资质.html");
                         ArrError.Add("1");
@@ -3658,7 +3658,7 @@ namespace ZBTools.BLL
                 string dzfjson = CommonBLL.GetValue(arrNameTotal, arrValueTotal, "电子信用分表");
                 if (!IsJsonSelected(dzfjson))
                 {
-                    yyzzOk = true;
+                    hasMissingQyInfo = true;
                     ArrName.Add("电子信用分");
                     ArrUrl.Add("电子信用分.html");
                     ArrError.Add("1");
@@ -3666,7 +3666,7 @@ namespace ZBTools.BLL
                     ArrContent.Add("未选择电子信用分，请检查！");
                 }
 
-                if (yyzzOk)
+                if (hasMissingQyInfo)
                 {
                     string imgPath = Path.Combine(model.TempDir, "BiaoShu1\\投标人基本情况表扫描件.pdf");
                     if (!File.Exists(imgPath))
@@ -3682,9 +3682,9 @@ namespace ZBTools.BLL
             #endregion
             #endregion
 
-            int dominorHang = 0;
-            string domStr = CommonBLL.GetValue(arrNameTotal, arrValueTotal, "全过程工程咨询服务期");
-            if (!int.TryParse(domStr, out dominorHang))
+            int servicePeriod = 0;
+            string servicePeriodText = CommonBLL.GetValue(arrNameTotal, arrValueTotal, "全过程工程咨询服务期");
+            if (!int.TryParse(servicePeriodText, out servicePeriod))
             {
                 ArrName.Add("投标函");
                 ArrUrl.Add("投标函及投标函附录.html");
@@ -3761,15 +3761,15 @@ namespace ZBTools.BLL
                 }
                 if (itemValueOld != itemValueNew)
                 {
-                    string itemNewName2 = itemNewName;
+                    string displayName = itemNewName;
                     if (itemNewName == "小写人民币")
-                        itemNewName2 = "投标价格";
-                    string itemTypeContent = itemNewName2;
-                    if (itemNewName2 == "诚信库投标人名称")
+                        displayName = "投标价格";
+                    string itemTypeContent = displayName;
+                    if (displayName == "诚信库投标人名称")
                     {
                         itemTypeContent += "与加密锁中的名称不同，请检查！";
                     }
-                    else if (itemNewName2 == "投标价格")
+                    else if (displayName == "投标价格")
                     {
                         itemTypeContent += "不能超过招标要求的最高限价，请检查！";
                     }
@@ -3777,7 +3777,7 @@ namespace ZBTools.BLL
                     {
                         itemTypeContent += "与招标文件中要求的不同，请检查！";
                     }
-                    ArrName.Add(itemNewName2);
+                    ArrName.Add(displayName);
                     ArrUrl.Add(itemUrl);
                     ArrError.Add("1");
                     string itemType = "错误";
@@ -3888,16 +3888,16 @@ namespace ZBTools.BLL
                 string zbpath = Path.Combine(model.TempDir, "ZBFile");
 
                 DirectoryInfo theFolder = new DirectoryInfo(zbpath);
-                FileInfo[] fileInfo = theFolder.GetFiles("*.QGCNZF");
+                FileInfo[] zbFiles = theFolder.GetFiles("*.QGCNZF");
                 //取得招标信封
-                if (fileInfo != null && fileInfo.Length == 1)
+                if (zbFiles != null && zbFiles.Length == 1)
                 {
                     string bdNo = "", bdName = "", zbPublicKey = "";
                     string zbPublicKeyValue = CommonBLL.GetValue(arrNameTotal, arrValueTotal, "招标人公钥");
                     //获取招信封标段信息
                     XmlDocument zbxf = new XmlDocument();
                     zbxf.XmlResolver = null;
-                    zbxf.Load(fileInfo[0].FullName);
+                    zbxf.Load(zbFiles[0].FullName);
                     XmlNode root = zbxf.DocumentElement;
                     if (root != null)
                     {
@@ -3907,11 +3907,11 @@ namespace ZBTools.BLL
                     }
                     if (zbPublicKey != zbPublicKeyValue)
                     {
-                        bool bl = false;
-                        FileInfo[] dyfi = theFolder.GetFiles("*.QGCNCF");
-                        if (dyfi != null && dyfi.Length > 0)
+                        bool dyKeyMatched = false;
+                        FileInfo[] dyFiles = theFolder.GetFiles("*.QGCNCF");
+                        if (dyFiles != null && dyFiles.Length > 0)
                         {
-                            foreach (FileInfo fi in dyfi)
+                            foreach (FileInfo fi in dyFiles)
                             {
                                 System.GC.Collect();
                                 //获取答疑文件标段编号信息
@@ -3924,7 +3924,7 @@ namespace ZBTools.BLL
                                     string zbPublicKeyDy = dyroot.SelectSingleNode("ZBREncryptPublicKey").InnerText;
                                     if (zbPublicKeyDy == zbPublicKeyValue)
                                     {
-                                        bl = true;
+                                        dyKeyMatched = true;
                                         break;
                                     }
                                 }
@@ -3932,7 +3932,7 @@ namespace ZBTools.BLL
                             }
                         }
 
-                        if (!bl)
+                        if (!dyKeyMatched)
                         {
                             ArrName.Add("校验招标人公钥");
                             ArrUrl.Add("error.html?isValidPDF=True");
@@ -3942,8 +3942,8 @@ namespace ZBTools.BLL
                         }
                     }
 
-                    string bdmc = CommonBLL.GetValue(arrNameTotal, arrValueTotal, "标段编号");
-                    if (bdNo.Trim() != bdmc.Trim())
+                    string bdbh = CommonBLL.GetValue(arrNameTotal, arrValueTotal, "标段编号");
+                    if (bdNo.Trim() != bdbh.Trim())
                     {
                         ArrName.Add("校验招标标段编号");
                         ArrUrl.Add("error.html?isValidPDF=True");
@@ -4020,14 +4020,14 @@ namespace ZBTools.BLL
 
         private bool validateZizhiSelect(XmlNode parentNode, string type)
         {
-            XmlNodeList tmpnodeList = parentNode.SelectNodes(type);
-            if (tmpnodeList == null || tmpnodeList.Count == 0)
+            XmlNodeList childNodes = parentNode.SelectNodes(type);
+            if (childNodes == null || childNodes.Count == 0)
                 return true;
             bool hasselect = false;
-            foreach (XmlNode tmpnode in tmpnodeList)
+            foreach (XmlNode childNode in childNodes)
             {
-                string isSelect2 = GetSingleNodeText(tmpnode, "isSelect");
-                if (isSelect2 == "true")
+                string isSelect = GetSingleNodeText(childNode, "isSelect");
+                if (isSelect == "true")
                 {
                     hasselect = true;
                     break;
@@ -4164,9 +4164,9 @@ namespace ZBTools.BLL
                 return false;
             axPDF.WebOpenLocalFile(strPdfPath);
             signPdfCount = axPDF.SignatureCount();
-            bool blrt = signPdfCount > 0;
+            bool isSigned = signPdfCount > 0;
             axPDF.WebClose();
-            return blrt;
+            return isSigned;
         }
 
         #endregion
@@ -4215,10 +4215,10 @@ namespace ZBTools.BLL
 
             string secretKey = "YOUR_API_KEY";
             string servicePath = Properties.Settings.Default.DataServiceUrl + "/nanqu/v2/business";
-            string insertParam = string.Format("uniscid={0}&entname={1}&zhizhao_guid=123456&apikey={2}", tyshxydm, System.Web.HttpUtility.UrlEncode(unitName), secretKey);
-            string url = HttpGet(servicePath, insertParam);
-            url = "{\"root\":" + url + "}";
-            XmlDocument fDoc = Newtonsoft.Json.JsonConvert.DeserializeXmlNode(url);
+            string queryString = string.Format("uniscid={0}&entname={1}&zhizhao_guid=123456&apikey={2}", tyshxydm, System.Web.HttpUtility.UrlEncode(unitName), secretKey);
+            string responseJson = HttpGet(servicePath, queryString);
+            responseJson = "{\"root\":" + responseJson + "}";
+            XmlDocument fDoc = Newtonsoft.Json.JsonConvert.DeserializeXmlNode(responseJson);
             XmlNode froot = fDoc.DocumentElement;
             if (froot == null) return "";
             string flag = froot.SelectSingleNode("flag").InnerText;
@@ -4229,7 +4229,7 @@ namespace ZBTools.BLL
             }
             else
             {
-                url = "";
+                responseJson = "";
                 XmlNodeList infoList = froot.SelectNodes("data");
                 if (infoList != null && infoList.Count > 0)
                 {
@@ -4253,9 +4253,9 @@ namespace ZBTools.BLL
                         listInfo.Add(nodeJson);
                     }
 
-                    url = "[" + String.Join(",", listInfo.ToArray()) + "]";
+                    responseJson = "[" + String.Join(",", listInfo.ToArray()) + "]";
                 }
-                return url;
+                return responseJson;
             }
         }
 
@@ -4263,18 +4263,18 @@ namespace ZBTools.BLL
         {
             string secretKey = "YOUR_API_KEY";
             string servicePath = Properties.Settings.Default.DataServiceUrl + string.Format("/projectregservice/receive_record/v2/update?info_guid={0}&apikey={1}", guid, secretKey);
-            string insertParam = "bid_section_code=" + bdbh + "&isflag=1";
+            string postData = "bid_section_code=" + bdbh + "&isflag=1";
 
-            string url = PostUrl(servicePath, insertParam);
-            if (url == "") return false;
-            url = "{\"root\":" + url + "}";
-            XmlDocument fDoc = Newtonsoft.Json.JsonConvert.DeserializeXmlNode(url);
+            string responseJson = PostUrl(servicePath, postData);
+            if (responseJson == "") return false;
+            responseJson = "{\"root\":" + responseJson + "}";
+            XmlDocument fDoc = Newtonsoft.Json.JsonConvert.DeserializeXmlNode(responseJson);
             XmlNode froot = fDoc.DocumentElement;
             if (froot == null) return false;
 
             bool result = true;
-            string flag = froot.SelectSingleNode("code").InnerText;
-            if (flag != "200103")
+            string code = froot.SelectSingleNode("code").InnerText;
+            if (code != "200103")
             {
                 MessageBox.Show("调用更新" + tableName + "记录接口失败：【" + froot.SelectSingleNode("message").InnerText + "】");
                 result = false;
@@ -4303,10 +4303,10 @@ namespace ZBTools.BLL
 
             string secretKey = "YOUR_API_KEY";
             string servicePath = Properties.Settings.Default.DataServiceUrl + "/nanqu/v2/qualient";
-            string insertParam = string.Format("uniscid={0}&apikey={1}", tyshxydm, secretKey);
-            string url = HttpGet(servicePath, insertParam);
-            url = "{\"root\":" + url + "}";
-            XmlDocument fDoc = Newtonsoft.Json.JsonConvert.DeserializeXmlNode(url);
+            string queryString = string.Format("uniscid={0}&apikey={1}", tyshxydm, secretKey);
+            string responseJson = HttpGet(servicePath, queryString);
+            responseJson = "{\"root\":" + responseJson + "}";
+            XmlDocument fDoc = Newtonsoft.Json.JsonConvert.DeserializeXmlNode(responseJson);
             XmlNode froot = fDoc.DocumentElement;
             if (froot == null) return "";
             string flag = froot.SelectSingleNode("flag").InnerText;
@@ -4317,7 +4317,7 @@ namespace ZBTools.BLL
             }
             else
             {
-                url = "";
+                responseJson = "";
                 XmlNodeList infoList = froot.SelectNodes("data");
                 if (infoList != null && infoList.Count > 0)
                 {
@@ -4360,9 +4360,9 @@ namespace ZBTools.BLL
                         listInfo.Add(nodeJson);
                     }
 
-                    url = "[" + String.Join(",", listInfo.ToArray()) + "]";
+                    responseJson = "[" + String.Join(",", listInfo.ToArray()) + "]";
                 }
-                return url;
+                return responseJson;
             }
         }
 
@@ -4387,21 +4387,21 @@ namespace ZBTools.BLL
 
             string secretKey = "YOUR_API_KEY";
             string servicePath = Properties.Settings.Default.DataServiceUrl + "/biddingtool/ex_credit/v1/get_single";
-            string insertParam = string.Format("body_code={0}&zjw_type={1}&apikey={2}", tyshxydm, zjwType, secretKey);
-            string url = HttpGet(servicePath, insertParam);
-            url = "{\"root\":" + url + "}";
-            XmlDocument fDoc = Newtonsoft.Json.JsonConvert.DeserializeXmlNode(url);
+            string queryString = string.Format("body_code={0}&zjw_type={1}&apikey={2}", tyshxydm, zjwType, secretKey);
+            string responseJson = HttpGet(servicePath, queryString);
+            responseJson = "{\"root\":" + responseJson + "}";
+            XmlDocument fDoc = Newtonsoft.Json.JsonConvert.DeserializeXmlNode(responseJson);
             XmlNode froot = fDoc.DocumentElement;
             if (froot == null) return "";
-            string flag = froot.SelectSingleNode("code").InnerText;
-            if (flag != "200102")
+            string code = froot.SelectSingleNode("code").InnerText;
+            if (code != "200102")
             {
                 MessageBox.Show("调用获取电子信用分接口失败：【" + froot.SelectSingleNode("message").InnerText + "】");
                 return "";
             }
             else
             {
-                url = "";
+                responseJson = "";
                 XmlNodeList infoList = froot.SelectNodes("data");
                 if (infoList != null && infoList.Count > 0)
                 {
@@ -4425,9 +4425,9 @@ namespace ZBTools.BLL
                         listInfo.Add(nodeJson);
                     }
 
-                    url = "[" + String.Join(",", listInfo.ToArray()) + "]";
+                    responseJson = "[" + String.Join(",", listInfo.ToArray()) + "]";
                 }
-                return url;
+                return responseJson;
             }
         }
 
@@ -4435,11 +4435,11 @@ namespace ZBTools.BLL
         /// 发送httpGet请求 
         /// </summary> 
         /// <param name="Url">请求网址</param> 
-        /// <param name="postDataStr">请求数据</param> 
+        /// <param name="queryString">请求数据</param> 
         /// <returns></returns> 
-        private string HttpGet(string Url, string postDataStr)
+        private string HttpGet(string Url, string queryString)
         {
-            System.Net.HttpWebRequest request = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(Url + (postDataStr == "" ? "" : "?") + postDataStr);
+            System.Net.HttpWebRequest request = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(Url + (queryString == "" ? "" : "?") + queryString);
             request.Method = "GET";
             request.ContentType = "application/json;charset=UTF-8";
             System.Net.HttpWebResponse response = (System.Net.HttpWebResponse)request.GetResponse();
@@ -4460,18 +4460,18 @@ namespace ZBTools.BLL
         /// <returns></returns>
         private string HttpPostWebService(string url, string param)
         {
-            byte[] bs = null;
+            byte[] paramBytes = null;
             Stream requestStream = null;
             HttpWebRequest httpWeb = null;
             HttpWebResponse httpWebRes = null;
             //获取请求参数字节数组
-            bs = Encoding.UTF8.GetBytes(param);
+            paramBytes = Encoding.UTF8.GetBytes(param);
             //创建http请求
             httpWeb = (HttpWebRequest)WebRequest.Create(url);
             httpWeb.Accept = "application/json";
             httpWeb.Method = "POST";
             httpWeb.ContentType = "application/x-www-form-urlencoded";
-            httpWeb.ContentLength = bs.Length;
+            httpWeb.ContentLength = paramBytes.Length;
             httpWeb.Credentials = CredentialCache.DefaultCredentials;
             try
             {
@@ -4482,7 +4482,7 @@ namespace ZBTools.BLL
                 return "";
             }
             //写入请求参数到请求流中
-            requestStream.Write(bs, 0, bs.Length);
+            requestStream.Write(paramBytes, 0, paramBytes.Length);
             //关闭请求流
             requestStream.Close();
             try
@@ -4510,12 +4510,12 @@ namespace ZBTools.BLL
                 // 初始化httpWebRequest对象
                 httpWebRequest.Method = "post";
                 httpWebRequest.ContentType = "application/x-www-form-urlencoded;charset=utf-8";
-                byte[] temp = Encoding.UTF8.GetBytes(postData);
-                httpWebRequest.ContentLength = temp.Length;
+                byte[] postBytes = Encoding.UTF8.GetBytes(postData);
+                httpWebRequest.ContentLength = postBytes.Length;
                 // 写入请求数据
-                Stream myResponseStream = httpWebRequest.GetRequestStream();
-                myResponseStream.Write(temp, 0, temp.Length);
-                myResponseStream.Close();
+                Stream requestStream = httpWebRequest.GetRequestStream();
+                requestStream.Write(postBytes, 0, postBytes.Length);
+                requestStream.Close();
                 // 通过响应对象接受服务器返回的数据
                 WebResponse httpWebResponse = httpWebRequest.GetResponse();
                 using (StreamReader httpStreamReader = new StreamReader(httpWebResponse.GetResponseStream()))

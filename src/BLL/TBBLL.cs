@@ -445,7 +445,7 @@ namespace ZBTools.BLL
 
                 node = new TreeNode();
                 if (leaf.Attributes["name"] != null)
-                    node.Text = leaf.Attributes["name"].Value; ;
+                    node.Text = leaf.Attributes["name"].Value;
                 if (leaf.Attributes["url"] != null)
                     node.Tag = leaf.Attributes["url"].Value;
 
@@ -675,14 +675,12 @@ namespace ZBTools.BLL
                 XmlDataDocument tbSummaryXml = new XmlDataDocument();
                 tbSummaryXml.Load(summaryPath);
 
-                XmlNode root = tbSummaryXml.DocumentElement;
-
                 XmlElement itemElt = tbSummaryXml.CreateElement("ITEM");
                 itemElt.SetAttribute("ProjectName", model.ProjectName);
                 itemElt.SetAttribute("ProjectPath", model.ProjectPath.Replace("\\", "\\\\"));
                 itemElt.SetAttribute("LastTime", System.DateTime.Now.ToString("yyyy年MM月dd日HH:mm:ss"));
 
-                XmlNode item = tbSummaryXml.DocumentElement.PrependChild(itemElt);
+                tbSummaryXml.DocumentElement.PrependChild(itemElt);
                 tbSummaryXml.Save(summaryPath);
                 result = true;
             }
@@ -770,7 +768,6 @@ namespace ZBTools.BLL
             xmlDoc.LoadXml(m_qyServiceXML);
             XmlNode root = xmlDoc.DocumentElement;
 
-            string json;
             String[] newValues = new String[names.Length];
             XmlNode qyInfoNode = root.SelectSingleNode("NewDataSet/QYInfoList");
             for (int i = 0; i < names.Length; i++)
@@ -785,8 +782,7 @@ namespace ZBTools.BLL
                     case "联合体投标人基本情况表3":
                     case "联合体投标人基本情况表4":
                     case "联合体投标人基本情况表5":
-                        json = GetJSON(root, "NewDataSet", "QYInfoList", oldValue, qylx);
-                        newValues[i] = json;
+                        newValues[i] = GetJSON(root, "NewDataSet", "QYInfoList", oldValue, qylx);
                         break;
                     case "资质等级表":
                     case "联合体资质等级表":
@@ -794,8 +790,7 @@ namespace ZBTools.BLL
                     case "联合体资质等级表3":
                     case "联合体资质等级表4":
                     case "联合体资质等级表5":
-                        json = GetJSON(root, "NewDataSet", "QyZiZhiList", oldValue, qylx);
-                        newValues[i] = json;
+                        newValues[i] = GetJSON(root, "NewDataSet", "QyZiZhiList", oldValue, qylx);
                         break;
                     case "企业资质链接":
                     case "联合体企业资质链接":
@@ -818,8 +813,7 @@ namespace ZBTools.BLL
                     case "联合体业绩资料表3":
                     case "联合体业绩资料表4":
                     case "联合体业绩资料表5":
-                        json = GetJSON(root, "NewDataSet", "QyYejiList", oldValue, qylx);
-                        newValues[i] = json;
+                        newValues[i] = GetJSON(root, "NewDataSet", "QyYejiList", oldValue, qylx);
                         break;
                     case "获奖情况表":
                     case "联合体获奖情况表":
@@ -827,8 +821,7 @@ namespace ZBTools.BLL
                     case "联合体获奖情况表3":
                     case "联合体获奖情况表4":
                     case "联合体获奖情况表5":
-                        json = GetJSON(root, "NewDataSet", "QyHuoJiangList", oldValue, qylx);
-                        newValues[i] = json;
+                        newValues[i] = GetJSON(root, "NewDataSet", "QyHuoJiangList", oldValue, qylx);
                         break;
                     case "信誉情况表":
                     case "联合体信誉情况表":
@@ -836,8 +829,7 @@ namespace ZBTools.BLL
                     case "联合体信誉情况表3":
                     case "联合体信誉情况表4":
                     case "联合体信誉情况表5":
-                        json = GetJSON(root, "NewDataSet", "QyXinYuInfoList", oldValue, qylx);
-                        newValues[i] = json;
+                        newValues[i] = GetJSON(root, "NewDataSet", "QyXinYuInfoList", oldValue, qylx);
                         break;
                     case "拟投入的设施与设备表":
                     case "联合体拟投入的设施与设备表":
@@ -845,8 +837,7 @@ namespace ZBTools.BLL
                     case "联合体拟投入的设施与设备表3":
                     case "联合体拟投入的设施与设备表4":
                     case "联合体拟投入的设施与设备表5":
-                        json = GetJSON(root, "NewDataSet", "QySheBeiInfoList", oldValue, qylx);
-                        newValues[i] = json;
+                        newValues[i] = GetJSON(root, "NewDataSet", "QySheBeiInfoList", oldValue, qylx);
                         break;
                     case "监理人员表":
                     case "联合体监理人员表":
@@ -854,8 +845,7 @@ namespace ZBTools.BLL
                     case "联合体监理人员表3":
                     case "联合体监理人员表4":
                     case "联合体监理人员表5":
-                        json = GetJianliJSON(root, "NewDataSet", oldValue, qylx);
-                        newValues[i] = json;
+                        newValues[i] = GetJianliJSON(root, "NewDataSet", oldValue, qylx);
                         break;
                     case "投标人名称":
                     case "联合体投标人名称":
@@ -965,7 +955,6 @@ namespace ZBTools.BLL
                 }
             }
 
-            String rstJSON = "";
             List<string> strList = new List<string>();
             List<string> oldTbryList = new List<string>(oldTbryLength);
             for (int i = 0; i < oldTbryLength; i++)
@@ -1251,9 +1240,7 @@ namespace ZBTools.BLL
                 }
             }
             newJsonList.AddRange(strList);
-            rstJSON = "[" + String.Join(",", newJsonList.ToArray()) + "]";
-
-            return rstJSON;
+            return "[" + String.Join(",", newJsonList.ToArray()) + "]";
         }
 
         /// <summary>
@@ -1408,7 +1395,6 @@ namespace ZBTools.BLL
             if (oldValueNodeList == null)
                 return false;
             bool isSelect = false;
-            int findIndex = -1;
             string keyField = "RowGuid";
             if (itemName == "QyZiZhiList")
                 keyField = "ZiZhiCode";
@@ -1422,7 +1408,6 @@ namespace ZBTools.BLL
             }
             foreach (XmlNode oldRowNode in oldValueNodeList)//查询旧json选择的
             {
-                findIndex++;
                 if (GetSingleNodeText(node, keyField) == GetSingleNodeText(oldRowNode, keyField))//查到相同则取原isSelect、赋值类型值
                 {
                     oldJsonNode = oldRowNode;
@@ -1616,8 +1601,7 @@ namespace ZBTools.BLL
             else if (qylx == "招标代理")
                 showZiliaoPath = "";
 
-            links = showZiliaoPath + links;
-            return links;
+            return showZiliaoPath + links;
         }
 
         #endregion
@@ -2385,8 +2369,6 @@ namespace ZBTools.BLL
             CryptoAgent enCryptSc, string ntfEHash, Int64 handle, string strTBFileGuid)
         {
             System.GC.Collect();
-            string uploadPath = model.TempDir;
-            string tempNTFName = strUJNTFName;
             string bdmc = CommonBLL.GetValue(arrName, arrValue, "标段名称");
 
             //拼接NTF结果文件路径
@@ -2402,12 +2384,12 @@ namespace ZBTools.BLL
             WriteXmlData(writer, "UseZBFileGuid", CommonBLL.GetValue(arrName, arrValue, "招标Guid"));
             WriteXmlData(writer, "TBFileGuid", strTBFileGuid);
 
-            string encFilePath = RSAEncryptByEpointCa(tempNTFName, strPswd);
+            string encFilePath = RSAEncryptByEpointCa(strUJNTFName, strPswd);
             //写入加密后的待结果文件Hash值
             string ehash = CommonBLL.WriteTbbzEstring(writer, encFilePath, enCryptSc);
 
             string fileSignature, fileSignatureHash;
-            fileSignature = UsbKeyBLL.GetFileSignature(tempNTFName, signSc, cert);
+            fileSignature = UsbKeyBLL.GetFileSignature(strUJNTFName, signSc, cert);
             WriteXmlData(writer, "TBFileDigitalSignal", fileSignature);
             fileSignatureHash = enCryptSc.CalculateDataHash(fileSignature);
             WriteXmlData(writer, "ETBFileDigitalSignalHash", fileSignatureHash);
@@ -2426,7 +2408,7 @@ namespace ZBTools.BLL
             writer.Flush();
             writer.Close();
 
-            if (!ValidTbbzFile(strProjectSavePath, tempNTFName, strPswd, handle))
+            if (!ValidTbbzFile(strProjectSavePath, strUJNTFName, strPswd, handle))
             {
                 MessageBox.Show("验证加密后的投标保障文件失败，请重新生成投标文件！");
                 return false;
@@ -2469,9 +2451,7 @@ namespace ZBTools.BLL
         public string RSAEncryptByEpointCa(string filePath, string strPswd)
         {
             EpointCaDotNet.ComFunction comFunc = new ComFunction();
-            string bzEhash = comFunc.EncryptFile_3DES(filePath, strPswd);
-
-            return bzEhash;
+            return comFunc.EncryptFile_3DES(filePath, strPswd);
         }
 
         /// <summary>
@@ -2743,8 +2723,7 @@ namespace ZBTools.BLL
             if (string.IsNullOrEmpty(json))
                 json = "[]";
             json = "{\"root\":{\"Rows\":" + json + "}}";
-            XmlDocument doc = Newtonsoft.Json.JsonConvert.DeserializeXmlNode(json);
-            return doc;
+            return Newtonsoft.Json.JsonConvert.DeserializeXmlNode(json);
         }
         #endregion
 
@@ -2822,10 +2801,7 @@ namespace ZBTools.BLL
                 return false;
             }
 
-            string unitName = GetSingleNodeText(root, "UnitName");
             string zbxfVersion = GetSingleNodeText(root, "Version");
-            string softName = GetSingleNodeText(root, "SoftName");
-            string checkNo = GetSingleNodeText(root, "CheckNo");
 
 
             nameArr.Add("招标Guid");
@@ -2997,8 +2973,7 @@ namespace ZBTools.BLL
         public bool IsZBHasJJBFile(ProjectModel model)
         {
             string jjbPath = Path.Combine(model.TempDir, "QDFile\\zb.enzf");
-            bool b = File.Exists(jjbPath);
-            return b;
+            return File.Exists(jjbPath);
         }
 
         /// <summary>
@@ -3070,8 +3045,7 @@ namespace ZBTools.BLL
                 }
             }
 
-            string json = Newtonsoft.Json.JsonConvert.SerializeObject(dt);
-            return json;
+            return Newtonsoft.Json.JsonConvert.SerializeObject(dt);
         }
 
         private string getTBFileCtlg(string strTypes)
@@ -3209,8 +3183,6 @@ namespace ZBTools.BLL
             pDoc.Load(dyPath);//读取XML格式的标书
             XmlNode root = pDoc.DocumentElement;
 
-            string tempBdbh = bdbh;//从招标文件中获取
-
             string dyGuid = GetSingleNodeText(root, "DYGuid");
             if (dyGuid == "")
             {
@@ -3245,7 +3217,7 @@ namespace ZBTools.BLL
             {
                 return false;
             }
-            if (tempBdbh.TrimEnd(' ') != biaoDuanNo.TrimEnd(' '))
+            if (bdbh.TrimEnd(' ') != biaoDuanNo.TrimEnd(' '))
             {
                 if (!string.IsNullOrEmpty(errorMsg))
                     errorMsg += Environment.NewLine;
@@ -3264,10 +3236,7 @@ namespace ZBTools.BLL
                 return false;
             }
 
-            string unitName = GetSingleNodeText(root, "UnitName");
             string dyxfVersion = GetSingleNodeText(root, "Version");
-            string softName = GetSingleNodeText(root, "SoftName");
-            string checkNo = GetSingleNodeText(root, "CheckNo");
 
             if (!string.IsNullOrEmpty(errorMsg))
                 return false;
@@ -3406,8 +3375,6 @@ namespace ZBTools.BLL
             string dyxfVersion = node.InnerText;
             node = root.SelectSingleNode("SoftName");
             string softName = node.InnerText;
-            node = root.SelectSingleNode("CheckNo");
-            string checkNo = node == null ? "" : node.InnerText;
 
             nameArr.Add("招标Guid");
             valueArr.Add(dyGuid);
@@ -3476,15 +3443,13 @@ namespace ZBTools.BLL
             if (Directory.Exists(tempPath))
                 return;
 
-            DirectoryInfo dir = Directory.CreateDirectory(tempPath);
+            Directory.CreateDirectory(tempPath);
             FileAttributes attributes = File.GetAttributes(tempPath);
             File.SetAttributes(tempPath, FileAttributes.Hidden | attributes);
             string[] tmpDirs = new string[] { "BiaoShu", "BiaoShu1", "JingJiBiao", "ZBFile", "TBFile", "QDFile" };
-            string tmpDir;
             string tmpPath;
-            foreach (String tmpDir1 in tmpDirs)
+            foreach (String tmpDir in tmpDirs)
             {
-                tmpDir = tmpDir1;
                 tmpPath = Path.Combine(tempPath, tmpDir);
                 if (!Directory.Exists(tmpPath))
                 {
@@ -4495,9 +4460,7 @@ namespace ZBTools.BLL
             }
             using (StreamReader sr = new StreamReader(httpWebRes.GetResponseStream()))
             {
-                string str = sr.ReadToEnd();
-                string json = str.ToString();
-                return json;
+                return sr.ReadToEnd();
             }
         }
 
@@ -4520,9 +4483,7 @@ namespace ZBTools.BLL
                 WebResponse httpWebResponse = httpWebRequest.GetResponse();
                 using (StreamReader httpStreamReader = new StreamReader(httpWebResponse.GetResponseStream()))
                 {
-                    string htmlCode = httpStreamReader.ReadToEnd();
-                    string json = htmlCode.ToString();
-                    return json;
+                    return httpStreamReader.ReadToEnd();
                 }
             }
             catch (Exception)
